@@ -267,6 +267,7 @@ namespace GalvoRix
             garraRexDevice.OnFrameReadyEvent += new GarraRexDevice.FrameReadyEvent(garraRexDevice_OnFrameReadyEvent);
             garraRexDevice.OnPrePostFrameReadyEvent += new GarraRexDevice.PrePostFrameReadyEvent(garraRexDevice_OnPrePostFrameReadyEvent);
             m_garraRexDeviceList.Add(garraRexDevice);
+            garraRexDevice.SetIsAllowRecording(m_isViewerRegistered);
             if (!garraRexDevice.Start(device)) //it cannot be started
             {
                 AsyncLogWriter.logMessage(this, "Cannot start device[" + deviceListCnt + "]");
@@ -302,6 +303,7 @@ namespace GalvoRix
             }
 
             LoadLicenseSettings();
+            m_licenseCheckTimer.Start();
             m_maxGarraRexDeviceAllowed = m_isViewerRegistered ? MAX_NUM_OF_DEVICE : 1;
             m_devices = DeviceSortingManager.GetSortedDeviceArrayBySetting(m_devicesAndGarraRexDeviceSettingIdxDict, mVideoPanel.Length, m_maxGarraRexDeviceAllowed);
             AsyncLogWriter.logMessage(this, "Detected devices=" + m_devices.Length);
