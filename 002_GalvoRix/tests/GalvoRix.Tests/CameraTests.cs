@@ -28,7 +28,7 @@ namespace GalvoRix.Tests
             Environment.SetEnvironmentVariable(Rig.CAMERA_FOLDER_VARIABLE, null);
             foreach (string folder in m_folders)
             {
-                Rig.DeleteFolder(folder);
+                TestSupport.DeleteFolder(folder);
             }
         }
 
@@ -68,7 +68,7 @@ namespace GalvoRix.Tests
                 Stopwatch clock = Stopwatch.StartNew();
                 box.Show();
                 Assert.True(box.Visible);
-                Assert.Equal("No GarraRex MS1400T is detected.", Rig.LabelText(box, "lblMessage"));
+                Assert.Equal("No GarraRex MS1400T is detected.", TestSupport.Find<Label>(box, "lblMessage").Text);
                 Assert.True(TestSupport.PumpUntil(() => box.IsDisposed || !box.Visible, 4000));
                 Assert.InRange(clock.ElapsedMilliseconds, 900, 4000);
             }
@@ -85,14 +85,14 @@ namespace GalvoRix.Tests
             using (Rig viewer = new Rig(NewFolder()))
             {
                 viewer.Start(devices, false);
-                Assert.True(TestSupport.PumpUntil(() => Rig.LabelText(viewer.Tiles[0], "lblCurrentTemp") == "Temp: 36.5°C", 5000));
+                Assert.True(TestSupport.PumpUntil(() => TestSupport.Find<Label>(viewer.Tiles[0], "lblCurrentTemp").Text == "Temp: 36.5°C", 5000));
                 TestSupport.PumpUntil(() => false, 300);
-                Assert.Equal("Live", Rig.LabelText(viewer.Tiles[0], "lblStatus"));
-                Assert.Equal("Max: 37.0°C", Rig.LabelText(viewer.Tiles[0], "lblMaxTemp"));
-                Assert.Equal("Ems: 0.98", Rig.LabelText(viewer.Tiles[0], "lblEmissivity"));
-                Assert.Equal("Fever: 38.0°C - 42.0°C", Rig.LabelText(viewer.Tiles[0], "lblFeverRange"));
-                Assert.Equal("Temp: -", Rig.LabelText(viewer.Tiles[1], "lblCurrentTemp"));
-                Assert.Equal("Waiting for camera...", Rig.LabelText(viewer.Tiles[2], "lblStatus"));
+                Assert.Equal("Live", TestSupport.Find<Label>(viewer.Tiles[0], "lblStatus").Text);
+                Assert.Equal("Max: 37.0°C", TestSupport.Find<Label>(viewer.Tiles[0], "lblMaxTemp").Text);
+                Assert.Equal("Ems: 0.98", TestSupport.Find<Label>(viewer.Tiles[0], "lblEmissivity").Text);
+                Assert.Equal("Fever: 38.0°C - 42.0°C", TestSupport.Find<Label>(viewer.Tiles[0], "lblFeverRange").Text);
+                Assert.Equal("Temp: -", TestSupport.Find<Label>(viewer.Tiles[1], "lblCurrentTemp").Text);
+                Assert.Equal("Waiting for camera...", TestSupport.Find<Label>(viewer.Tiles[2], "lblStatus").Text);
             }
         }
 
@@ -105,7 +105,7 @@ namespace GalvoRix.Tests
             using (Rig viewer = new Rig(dataPath))
             {
                 viewer.Start(Detect(new Dictionary<string, int>(), 1), false);
-                Control info = viewer.Tiles[0].Controls.Find("flowLayoutPanelInfo", true)[0];
+                Control info = TestSupport.Find<Control>(viewer.Tiles[0], "flowLayoutPanelInfo");
                 Assert.True(TestSupport.PumpUntil(() => viewer.Devices[0].GetLastImageList(3).Count == 3, 8000));
                 Assert.Empty(viewer.Database.GetEventTableRow(0, 10, true));
 
@@ -179,10 +179,10 @@ namespace GalvoRix.Tests
                 registered.Settings[0].DaysToKeepRecord = 2;
                 registered.Start(Detect(new Dictionary<string, int>(), 3), true);
                 trial.Start(Detect(new Dictionary<string, int>(), 1), false);
-                Assert.Equal("Recording: On", Rig.LabelText(registered.Tiles[0], "lblRecording"));
-                Assert.Equal("Recording: Off", Rig.LabelText(trial.Tiles[0], "lblRecording"));
-                Assert.True(TestSupport.PumpUntil(() => Rig.LabelText(registered.Tiles[0], "lblStatus") == "Live"
-                    && Rig.LabelText(trial.Tiles[0], "lblStatus") == "Live", 5000));
+                Assert.Equal("Recording: On", TestSupport.Find<Label>(registered.Tiles[0], "lblRecording").Text);
+                Assert.Equal("Recording: Off", TestSupport.Find<Label>(trial.Tiles[0], "lblRecording").Text);
+                Assert.True(TestSupport.PumpUntil(() => TestSupport.Find<Label>(registered.Tiles[0], "lblStatus").Text == "Live"
+                    && TestSupport.Find<Label>(trial.Tiles[0], "lblStatus").Text == "Live", 5000));
                 TestSupport.PumpUntil(() => false, 1000);
 
                 Directory.CreateDirectory(root + today.AddDays(-3).ToString("yyyy_MM_dd"));

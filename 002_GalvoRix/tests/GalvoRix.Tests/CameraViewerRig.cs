@@ -21,18 +21,14 @@ namespace GalvoRix.Tests
         public readonly List<GarraRexDeviceSetting> Settings = new List<GarraRexDeviceSetting>();
         public readonly List<GarraRexDevice> Devices = new List<GarraRexDevice>();
         public readonly EventManager EventManager;
-        public readonly DatabaseManager Database = new DatabaseManager();
+        public readonly DatabaseManager Database;
         public readonly PrePostEventManager PrePost;
 
         // dataPath stands for FormMain's ApplicationDataPath; the recordings go there too
         public CameraViewerRig(string dataPath)
         {
             DataPath = dataPath;
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "database.sdf"), dataPath + "database.sdf");
-            if (!Database.Connect(dataPath))
-            {
-                throw new InvalidOperationException("database");
-            }
+            Database = TestSupport.OpenDatabase(dataPath);
             PrePost = new PrePostEventManager(dataPath);
             EventManager = new EventManager(Settings);
             EventManager.OnEventChangedEvent += OnEventChanged;
@@ -75,22 +71,6 @@ namespace GalvoRix.Tests
                 }
             }
             return count;
-        }
-
-        public static string LabelText(Control tile, string name)
-        {
-            return tile.Controls.Find(name, true)[0].Text;
-        }
-
-        public static void DeleteFolder(string folder)
-        {
-            try
-            {
-                Directory.Delete(folder, true);
-            }
-            catch (IOException)
-            {
-            }
         }
 
         // m_delayLoadingTimer_Tick's InitUI, UpdateSettingUI and InitDevice loop

@@ -25,7 +25,7 @@ namespace GalvoRix.Tests
             Environment.SetEnvironmentVariable(Rig.CAMERA_FOLDER_VARIABLE, null);
             foreach (string folder in m_folders)
             {
-                Rig.DeleteFolder(folder);
+                TestSupport.DeleteFolder(folder);
             }
         }
 

@@ -148,18 +148,18 @@ namespace GalvoRix.Tests
                 using (LicenseForm form = new LicenseForm(LicenseType.Viewer, onlineSoftRegCtrl, false))
                 {
                     form.Show();
-                    MaskedTextBox serial = FormAccess.Find<MaskedTextBox>(form, "serialNoMaskedTextBox");
+                    MaskedTextBox serial = TestSupport.Find<MaskedTextBox>(form, "serialNoMaskedTextBox");
                     serial.Text = VIEWER_SERIAL;
                     Assert.False(form.SetSerialNoHandle());
                     Assert.Contains(NO_HARDWARE_IDENTITY, LastText(closer));
-                    Assert.False(FormAccess.Find<GroupBox>(form, "regGroupBox").Enabled);
+                    Assert.False(TestSupport.Find<GroupBox>(form, "regGroupBox").Enabled);
 
                     serial.Text = "GS00-0000-0000-0001";
                     Assert.False(form.SetSerialNoHandle());
                     Assert.Contains("This license code doesn't match the selected license type.", LastText(closer));
 
                     serial.Text = VIEWER_SERIAL;
-                    MaskedTextBox code = FormAccess.Find<MaskedTextBox>(form, "registrationCodeMaskedTextBox");
+                    MaskedTextBox code = TestSupport.Find<MaskedTextBox>(form, "registrationCodeMaskedTextBox");
                     FormAccess.Invoke(form, "registerBtn_Click");
                     Assert.Contains("Registration code is empty!", LastText(closer));
                     code.Text = "0123-4567-89AB-CDEF";
@@ -184,7 +184,7 @@ namespace GalvoRix.Tests
             using (FormLicenseManagement form = new FormLicenseManagement())
             {
                 form.Show();
-                FormAccess.Find<Button>(form, "button_register").PerformClick();
+                TestSupport.Find<Button>(form, "button_register").PerformClick();
                 Assert.Contains(closer.Texts, text => text.StartsWith("LicenseForm: "));
                 Assert.NotEqual(DialogResult.OK, form.DialogResult);
             }
@@ -193,11 +193,6 @@ namespace GalvoRix.Tests
 
     internal static class FormAccess
     {
-        public static T Find<T>(Control root, string name) where T : Control
-        {
-            return (T)root.Controls.Find(name, true)[0];
-        }
-
         // a private click handler of a first-commit form
         public static void Invoke(Control control, string handler)
         {

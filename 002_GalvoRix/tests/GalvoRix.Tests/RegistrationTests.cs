@@ -115,14 +115,14 @@ namespace GalvoRix.Tests
                     else if (!isFilled && form is CustomerLocalRegForm && form.Visible)
                     {
                         isFilled = true;
-                        FormAccess.Find<TextBox>(form, "textBox_loginID").Text = loginID;
-                        FormAccess.Find<TextBox>(form, "textBox_password").Text = password;
-                        FormAccess.Find<TextBox>(form, "textBox_retypePassword").Text = password;
-                        FormAccess.Find<TextBox>(form, "textBox_eMail").Text = loginID + "@example.com";
-                        FormAccess.Find<TextBox>(form, "textBox_firstName").Text = "Ann";
-                        FormAccess.Find<TextBox>(form, "textBox_lastName").Text = "Lee";
-                        FormAccess.Find<TextBox>(form, "textBox_country").Text = "Norway";
-                        FormAccess.Find<Button>(form, "button_register").PerformClick();
+                        TestSupport.Find<TextBox>(form, "textBox_loginID").Text = loginID;
+                        TestSupport.Find<TextBox>(form, "textBox_password").Text = password;
+                        TestSupport.Find<TextBox>(form, "textBox_retypePassword").Text = password;
+                        TestSupport.Find<TextBox>(form, "textBox_eMail").Text = loginID + "@example.com";
+                        TestSupport.Find<TextBox>(form, "textBox_firstName").Text = "Ann";
+                        TestSupport.Find<TextBox>(form, "textBox_lastName").Text = "Lee";
+                        TestSupport.Find<TextBox>(form, "textBox_country").Text = "Norway";
+                        TestSupport.Find<Button>(form, "button_register").PerformClick();
                     }
                 }
             };
@@ -136,14 +136,14 @@ namespace GalvoRix.Tests
             using (CustomerLoginForm login = new CustomerLoginForm(m_ctrl, LicenseManager.LicenseType.Viewer))
             {
                 login.Show();
-                TextBox loginID = FormAccess.Find<TextBox>(login, "textBox_loginID");
-                TextBox password = FormAccess.Find<TextBox>(login, "textBox_password");
+                TextBox loginID = TestSupport.Find<TextBox>(login, "textBox_loginID");
+                TextBox password = TestSupport.Find<TextBox>(login, "textBox_password");
                 // empty or short fields are refused by the form: it posts nothing and stays enabled
-                FormAccess.Find<Button>(login, "button_login").PerformClick();
+                TestSupport.Find<Button>(login, "button_login").PerformClick();
                 Assert.True(login.Enabled);
                 loginID.Text = "ann";
                 password.Text = "abc12";
-                FormAccess.Find<Button>(login, "button_login").PerformClick();
+                TestSupport.Find<Button>(login, "button_login").PerformClick();
                 Assert.True(login.Enabled);
 
                 // "Sign up a new account": the account is made, stored, and the login form logs in with it
@@ -174,8 +174,8 @@ namespace GalvoRix.Tests
                 OnlineSoftRegCtrl.SoftwareRegError regError = OnlineSoftRegCtrl.SoftwareRegError.None;
                 m_ctrl.OnRegisterSoftwareCompletedEvent += (sender, ok, code, codeUdp, e) => { regCode = code; regError = e; };
                 form.Show();
-                FormAccess.Find<MaskedTextBox>(form, "serialNoMaskedTextBox").Text = "GV00-0000-0000-0001";
-                FormAccess.Find<Button>(form, "onlineRegBtn").PerformClick();
+                TestSupport.Find<MaskedTextBox>(form, "serialNoMaskedTextBox").Text = "GV00-0000-0000-0001";
+                TestSupport.Find<Button>(form, "onlineRegBtn").PerformClick();
                 Assert.True(TestSupport.PumpUntil(() => closer.Texts.Exists(text => text.Contains("The serial number is invalid")), 10000), String.Join(" | ", closer.Texts));
                 Assert.Equal(OnlineSoftRegCtrl.SoftwareRegError.InvalidSerialNo, regError);
                 Assert.Equal("", regCode);

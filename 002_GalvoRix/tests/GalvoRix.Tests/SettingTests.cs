@@ -22,13 +22,7 @@ namespace GalvoRix.Tests
 
         public void Dispose()
         {
-            try
-            {
-                Directory.Delete(m_folder, true);
-            }
-            catch (IOException)
-            {
-            }
+            TestSupport.DeleteFolder(m_folder);
         }
 
         private static List<long> Ids(List<EventTableRow> rows)
@@ -39,7 +33,7 @@ namespace GalvoRix.Tests
         [Fact]
         public void HistoryPagesFromTheNewestInBothOrdersToTheMillisecond()
         {
-            DatabaseManager databaseManager = ViewerTests.OpenDatabase(m_folder);
+            DatabaseManager databaseManager = TestSupport.OpenDatabase(m_folder);
             try
             {
                 for (int i = 0; i < 7; i++)
@@ -85,14 +79,14 @@ namespace GalvoRix.Tests
             setting.RecordingPath = m_folder;
             using (DeviceSettingUI ui = new DeviceSettingUI())
             {
-                NumericUpDown start = ViewerTests.Find<NumericUpDown>(ui, "numericUpDownFStart");
-                NumericUpDown end = ViewerTests.Find<NumericUpDown>(ui, "numericUpDownFEnd");
-                CheckBox useDeviceMax = ViewerTests.Find<CheckBox>(ui, "checkBoxUseDeviceMax");
+                NumericUpDown start = TestSupport.Find<NumericUpDown>(ui, "numericUpDownFStart");
+                NumericUpDown end = TestSupport.Find<NumericUpDown>(ui, "numericUpDownFEnd");
+                CheckBox useDeviceMax = TestSupport.Find<CheckBox>(ui, "checkBoxUseDeviceMax");
                 ui.SetGarraRexDeviceSetting(setting);
                 Assert.Equal(99.5, (double)start.Value, 3);
                 Assert.Equal(104.0, (double)end.Value, 3);
-                Assert.Equal("°F", ViewerTests.Find<Label>(ui, "lblStartTempUnit").Text);
-                Assert.Equal("°F", ViewerTests.Find<Label>(ui, "lblEndTempUnit").Text);
+                Assert.Equal("°F", TestSupport.Find<Label>(ui, "lblStartTempUnit").Text);
+                Assert.Equal("°F", TestSupport.Find<Label>(ui, "lblEndTempUnit").Text);
 
                 end.Value = 107.6m;
                 Assert.True(ui.UpdateSetting());

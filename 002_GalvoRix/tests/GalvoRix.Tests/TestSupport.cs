@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
+using GalvoRix.Database;
 using MelveTix;
 using Xunit;
 
@@ -30,6 +31,31 @@ namespace GalvoRix.Tests
             string folder = Path.Combine(Path.GetTempPath(), "GalvoRixTests_" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
             Directory.CreateDirectory(folder);
             return folder;
+        }
+
+        public static void DeleteFolder(string folder)
+        {
+            try
+            {
+                Directory.Delete(folder, true);
+            }
+            catch (IOException)
+            {
+            }
+        }
+
+        // a copy of the program's empty database.sdf in the folder, connected
+        public static DatabaseManager OpenDatabase(string folder)
+        {
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "database.sdf"), folder + "database.sdf");
+            DatabaseManager databaseManager = new DatabaseManager();
+            Assert.True(databaseManager.Connect(folder));
+            return databaseManager;
+        }
+
+        public static T Find<T>(Control root, string name) where T : Control
+        {
+            return (T)root.Controls.Find(name, true)[0];
         }
 
         // pumps this thread's messages until the condition holds or the time is up

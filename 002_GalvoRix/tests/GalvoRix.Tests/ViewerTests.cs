@@ -24,22 +24,7 @@ namespace GalvoRix.Tests
 
         public void Dispose()
         {
-            try
-            {
-                Directory.Delete(m_folder, true);
-            }
-            catch (IOException)
-            {
-            }
-        }
-
-        // a copy of the program's empty database.sdf in the folder, connected
-        internal static DatabaseManager OpenDatabase(string folder)
-        {
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "database.sdf"), folder + "database.sdf");
-            DatabaseManager databaseManager = new DatabaseManager();
-            Assert.True(databaseManager.Connect(folder));
-            return databaseManager;
+            TestSupport.DeleteFolder(m_folder);
         }
 
         internal static EventTableRow NewRow(int i)
@@ -54,11 +39,6 @@ namespace GalvoRix.Tests
             row.m_ems = 0.95f;
             row.m_eventDateTime = new DateTime(2024, 5, 6, 7, 8, 9, 123).AddSeconds(i);
             return row;
-        }
-
-        internal static T Find<T>(Control parent, string name) where T : Control
-        {
-            return (T)parent.Controls.Find(name, true)[0];
         }
 
         private static GarraRexDevice.ImageInfo NewImage(Color color)
@@ -77,7 +57,7 @@ namespace GalvoRix.Tests
         [Fact]
         public void EventViewerShowsTheEventItsImagesAndPagesTheHistoryNewestOnTop()
         {
-            DatabaseManager databaseManager = OpenDatabase(m_folder);
+            DatabaseManager databaseManager = TestSupport.OpenDatabase(m_folder);
             PrePostEventManager prePostEventManager = new PrePostEventManager(m_folder);
             FormEventViewer viewer = new FormEventViewer(prePostEventManager, databaseManager);
             try
@@ -98,38 +78,38 @@ namespace GalvoRix.Tests
                 viewer.SetEventTableRow(row, true);
                 viewer.Visible = true;
 
-                Assert.Equal("2024/05/06 07:10:38", Find<Label>(viewer, "lblEventDateTime").Text);
-                Assert.Equal("44.9°C", Find<Label>(viewer, "lblCurrentTemp").Text);
-                Assert.Equal("38°C - 42°C", Find<Label>(viewer, "lblMaxTemp").Text);
+                Assert.Equal("2024/05/06 07:10:38", TestSupport.Find<Label>(viewer, "lblEventDateTime").Text);
+                Assert.Equal("44.9°C", TestSupport.Find<Label>(viewer, "lblCurrentTemp").Text);
+                Assert.Equal("38°C - 42°C", TestSupport.Find<Label>(viewer, "lblMaxTemp").Text);
 
                 List<string> types = new List<string>();
                 List<Image> thumbnails = new List<Image>();
-                foreach (Control thumbnail in Find<FlowLayoutPanel>(viewer, "flowLayoutPanelThumbnail").Controls)
+                foreach (Control thumbnail in TestSupport.Find<FlowLayoutPanel>(viewer, "flowLayoutPanelThumbnail").Controls)
                 {
-                    types.Add(Find<Label>(thumbnail, "lblType").Text);
-                    thumbnails.Add(Find<PictureBox>(thumbnail, "pictureBoxThumbnail").BackgroundImage);
+                    types.Add(TestSupport.Find<Label>(thumbnail, "lblType").Text);
+                    thumbnails.Add(TestSupport.Find<PictureBox>(thumbnail, "pictureBoxThumbnail").BackgroundImage);
                 }
                 // not in time order: PrePostEventManager.GetImageInfo keeps the folder's order (reported)
                 types.Sort(StringComparer.Ordinal);
                 Assert.Equal(new[] { "Post", "Pre", "Trigger" }, types);
 
                 // the big picture loops through the event's images
-                PictureBox loop = Find<PictureBox>(viewer, "pictureBoxLoop");
+                PictureBox loop = TestSupport.Find<PictureBox>(viewer, "pictureBoxLoop");
                 HashSet<Image> shown = new HashSet<Image>();
                 Assert.True(TestSupport.PumpUntil(() => { if (loop.BackgroundImage != null) shown.Add(loop.BackgroundImage); return shown.Count == 3; }, 5000));
                 Assert.Subset(new HashSet<Image>(thumbnails), shown);
 
                 // a clicked thumbnail is shown big and the loop stops
-                PictureBox clicked = Find<PictureBox>(Find<FlowLayoutPanel>(viewer, "flowLayoutPanelThumbnail").Controls[1], "pictureBoxThumbnail");
+                PictureBox clicked = TestSupport.Find<PictureBox>(TestSupport.Find<FlowLayoutPanel>(viewer, "flowLayoutPanelThumbnail").Controls[1], "pictureBoxThumbnail");
                 typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(clicked, new object[] { EventArgs.Empty });
                 TestSupport.PumpUntil(() => false, 1300);
                 Assert.Same(thumbnails[1], loop.BackgroundImage);
 
                 // the history, 100 a page, newest on top
-                ListView list = Find<ListView>(viewer, "listViewEventInfo");
-                Label range = Find<Label>(viewer, "lblHistoryRange");
-                Button next = Find<Button>(viewer, "btnNextHistory");
-                Button previous = Find<Button>(viewer, "btnPreviousHistory");
+                ListView list = TestSupport.Find<ListView>(viewer, "listViewEventInfo");
+                Label range = TestSupport.Find<Label>(viewer, "lblHistoryRange");
+                Button next = TestSupport.Find<Button>(viewer, "btnNextHistory");
+                Button previous = TestSupport.Find<Button>(viewer, "btnPreviousHistory");
                 previous.PerformClick();
                 Assert.Equal(100, list.Items.Count);
                 Assert.Equal(row.m_id, ((EventTableRow)list.Items[0].Tag).m_id);
@@ -168,20 +148,20 @@ namespace GalvoRix.Tests
                 {
                     try
                     {
-                        Find<CheckBox>(formCamSetting, "checkBoxEnableAlarmSound").Checked = false;
-                        Find<NumericUpDown>(formCamSetting, "numericUpDownFStart").Value = 39.5m;
-                        Find<NumericUpDown>(formCamSetting, "numericUpDownFEnd").Value = 39.5m;
+                        TestSupport.Find<CheckBox>(formCamSetting, "checkBoxEnableAlarmSound").Checked = false;
+                        TestSupport.Find<NumericUpDown>(formCamSetting, "numericUpDownFStart").Value = 39.5m;
+                        TestSupport.Find<NumericUpDown>(formCamSetting, "numericUpDownFEnd").Value = 39.5m;
                         using (DialogCloser closer = new DialogCloser())
                         {
-                            Find<Button>(formCamSetting, "btnOK").PerformClick();
+                            TestSupport.Find<Button>(formCamSetting, "btnOK").PerformClick();
                             refusal = string.Join("|", closer.Texts);
                         }
                         isOpenAfterRefusal = formCamSetting.Visible && formCamSetting.DialogResult == DialogResult.None;
 
-                        Find<CheckBox>(formCamSetting, "checkBoxUseDeviceMax").Checked = true;
-                        Find<NumericUpDown>(formCamSetting, "numericUpDownFEnd").Value = 41m;
-                        Find<CheckBox>(formCamSetting, "checkBoxEnableRecording").Checked = false;
-                        Find<Button>(formCamSetting, "btnOK").PerformClick();
+                        TestSupport.Find<CheckBox>(formCamSetting, "checkBoxUseDeviceMax").Checked = true;
+                        TestSupport.Find<NumericUpDown>(formCamSetting, "numericUpDownFEnd").Value = 41m;
+                        TestSupport.Find<CheckBox>(formCamSetting, "checkBoxEnableRecording").Checked = false;
+                        TestSupport.Find<Button>(formCamSetting, "btnOK").PerformClick();
                     }
                     finally
                     {
@@ -238,13 +218,13 @@ namespace GalvoRix.Tests
                     form.Controls.Add(panels[i]);
                 }
                 form.Show();
-                Find<Button>(panels[2], "btnSwitchDisplay").PerformClick();
-                Find<Button>(panels[0], "btnSwitchDisplay").PerformClick();
+                TestSupport.Find<Button>(panels[2], "btnSwitchDisplay").PerformClick();
+                TestSupport.Find<Button>(panels[0], "btnSwitchDisplay").PerformClick();
                 Assert.Equal(new[] { 2, 0 }, clicked);
 
                 // with one camera FormMain hides the button: no switch
                 panels[1].UpdateSwitchDisplayBtnUI(false);
-                Find<Button>(panels[1], "btnSwitchDisplay").PerformClick();
+                TestSupport.Find<Button>(panels[1], "btnSwitchDisplay").PerformClick();
                 Assert.Equal(new[] { 2, 0 }, clicked);
             }
 
@@ -263,7 +243,7 @@ namespace GalvoRix.Tests
             {
                 form.SetLogPath(m_folder);
                 form.StartLogWriter();
-                TextBox text = Find<TextBox>(form, "textBoxLog");
+                TextBox text = TestSupport.Find<TextBox>(form, "textBoxLog");
                 AsyncLogWriter.logMessage(this, "first line for the log window");
                 AsyncLogWriter.logError(this, "second line for the log window");
                 Assert.True(TestSupport.PumpUntil(() => text.Text.Contains("] first line for the log window") && text.Text.Contains("] second line for the log window"), 5000));
@@ -281,7 +261,7 @@ namespace GalvoRix.Tests
             {
                 AsyncLogWriter.logMessage(this, "line after the stop");
                 TestSupport.PumpUntil(() => false, 500);
-                Assert.DoesNotContain("line after the stop", Find<TextBox>(form, "textBoxLog").Text);
+                Assert.DoesNotContain("line after the stop", TestSupport.Find<TextBox>(form, "textBoxLog").Text);
                 Assert.Contains("] first line for the log window", File.ReadAllText(m_folder + "logMessage.txt"));
             }
             finally
