@@ -269,11 +269,20 @@ namespace DirectShowLib
             return ComObjects.S_OK;
         }
 
+        // As across DirectShow's COM boundary, an exception out of the callback is a failed HRESULT:
+        // that frame is lost and the stream goes on.
         internal void Deliver(double sampleTime, IntPtr buffer, int bufferLength)
         {
             if (m_callback != null)
             {
-                m_callback.BufferCB(sampleTime, buffer, bufferLength);
+                try
+                {
+                    m_callback.BufferCB(sampleTime, buffer, bufferLength);
+                }
+                catch (Exception ex)
+                {
+                    Console.Error.WriteLine("BufferCB failed, frame dropped: " + ex);
+                }
             }
         }
     }

@@ -185,6 +185,7 @@ namespace GalvoRix
                 return list;
             }
             String[] files = Directory.GetFiles(saveFullPath);
+            Array.Sort(files);
             foreach (String file in files)
             {
                 EventImageInfo info = new EventImageInfo();

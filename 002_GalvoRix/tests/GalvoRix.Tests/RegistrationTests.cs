@@ -117,7 +117,6 @@ namespace GalvoRix.Tests
                         isFilled = true;
                         TestSupport.Find<TextBox>(form, "textBox_loginID").Text = loginID;
                         TestSupport.Find<TextBox>(form, "textBox_password").Text = password;
-                        TestSupport.Find<TextBox>(form, "textBox_retypePassword").Text = password;
                         TestSupport.Find<TextBox>(form, "textBox_eMail").Text = loginID + "@example.com";
                         TestSupport.Find<TextBox>(form, "textBox_firstName").Text = "Ann";
                         TestSupport.Find<TextBox>(form, "textBox_lastName").Text = "Lee";

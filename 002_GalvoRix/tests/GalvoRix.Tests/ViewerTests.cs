@@ -89,9 +89,7 @@ namespace GalvoRix.Tests
                     types.Add(TestSupport.Find<Label>(thumbnail, "lblType").Text);
                     thumbnails.Add(TestSupport.Find<PictureBox>(thumbnail, "pictureBoxThumbnail").BackgroundImage);
                 }
-                // not in time order: PrePostEventManager.GetImageInfo keeps the folder's order (reported)
-                types.Sort(StringComparer.Ordinal);
-                Assert.Equal(new[] { "Post", "Pre", "Trigger" }, types);
+                Assert.Equal(new[] { "Pre", "Trigger", "Post" }, types);
 
                 // the big picture loops through the event's images
                 PictureBox loop = TestSupport.Find<PictureBox>(viewer, "pictureBoxLoop");

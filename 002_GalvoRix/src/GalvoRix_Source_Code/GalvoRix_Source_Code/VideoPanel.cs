@@ -28,6 +28,7 @@ namespace GalvoRix
         private GarraRexDeviceSetting m_setting;
         private Status m_status = Status.Waiting;
         private bool m_isAllowRecording;
+        private double m_maxTemp; // the device's Max. reading: the fever range's start when the setting uses it
 
         public VideoPanel()
         {
@@ -100,6 +101,7 @@ namespace GalvoRix
             lblCurrentTemp.Text = "Temp: " + currentTemp.ToString("0.0") + unitString;
             lblMaxTemp.Text = "Max: " + maxTemp.ToString("0.0") + unitString;
             lblEmissivity.Text = "Ems: " + emissivity.ToString("0.00");
+            m_maxTemp = maxTemp;
             UpdateFeverRangeUI(); // the unit may have changed with the readings
 
             if (m_eventManager.GetEventTriggering(m_idx, EventInfo.EventType.Overheat))
@@ -115,7 +117,8 @@ namespace GalvoRix
         private void UpdateFeverRangeUI()
         {
             string unitString = EnvironmentManager.GetUnitString(m_setting.UseCUnit);
-            lblFeverRange.Text = "Fever: " + EnvironmentManager.ConvertUnit(m_setting.UseCUnit, m_setting.FeverRangeMin).ToString("0.0") + unitString
+            double start = m_setting.UseDeviceMaxValue ? m_maxTemp : EnvironmentManager.ConvertUnit(m_setting.UseCUnit, m_setting.FeverRangeMin);
+            lblFeverRange.Text = "Fever: " + start.ToString("0.0") + unitString
                 + " - " + EnvironmentManager.ConvertUnit(m_setting.UseCUnit, m_setting.FeverRangeHigh).ToString("0.0") + unitString;
         }
 
