@@ -96,24 +96,24 @@ namespace MelveTix.Tests
             {
                 m_writer.SetDebugFilterTypes(Types.PTZ, true);
                 m_writer.SetDebugFilterLevel(Levels.Level4_Debugging);
-                Assert.Equal((int)(Types.NotDefined | Types.PTZ), m_writer.GetFilterMask());
-                Assert.Equal((int)Levels.Level4_Debugging, m_writer.GetFilterLevel());
-
-                using (RegistryKey key = Registry.CurrentUser.OpenSubKey(@"Software\GarraRex\DebugLog"))
+                using (RegistryKey key = Registry.CurrentUser.OpenSubKey(@"Software\GarraRex\DebugLog", true))
                 {
                     Assert.Equal((int)(Types.NotDefined | Types.PTZ), key.GetValue("FilterType"));
                     Assert.Equal((int)Levels.Level4_Debugging, key.GetValue("FilterLevel"));
+                    // values the filter does not hold now: only the registry gives them to the next writer
+                    key.SetValue("FilterType", (int)(Types.NotDefined | Types.VideoSettings));
+                    key.SetValue("FilterLevel", (int)Levels.Level3_Informational);
                 }
 
                 m_writer.Stop();
                 m_writer = new AsyncLogWriterThread();
                 m_writer.SetLogPath(m_folder);
-                Assert.Equal((int)(Types.NotDefined | Types.PTZ), m_writer.GetFilterMask());
-                Assert.Equal((int)Levels.Level4_Debugging, m_writer.GetFilterLevel());
+                Assert.Equal((int)(Types.NotDefined | Types.VideoSettings), m_writer.GetFilterMask());
+                Assert.Equal((int)Levels.Level3_Informational, m_writer.GetFilterLevel());
             }
             finally
             {
-                m_writer.SetDebugFilterTypes(Types.PTZ, false);
+                m_writer.SetDebugFilterTypes(Types.PTZ | Types.VideoSettings, false);
                 m_writer.SetDebugFilterLevel(Levels.Level2_Notifications);
             }
         }

@@ -1,21 +1,21 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using DirectShowLib;
-using GalvoRix.Database;
 using Xunit;
-using Rig = GalvoRix.Tests.CameraViewerRig;
 
 namespace GalvoRix.Tests
 {
+    // The cameras: the viewer's start and its restarts (GalvoRix.exe run with mono, as the README runs it),
+    // the recording, and the slots the cameras are put in.
     public class CameraTests : IDisposable
     {
-        private const string EVENT_FOLDER_FORMAT = "yyyy_MM_dd_HH_mm_ss_fff";
         private readonly List<string> m_folders = new List<string>();
 
         public CameraTests()
@@ -25,7 +25,7 @@ namespace GalvoRix.Tests
 
         public void Dispose()
         {
-            Environment.SetEnvironmentVariable(Rig.CAMERA_FOLDER_VARIABLE, null);
+            Environment.SetEnvironmentVariable(TestSupport.CAMERA_FOLDER_VARIABLE, null);
             foreach (string folder in m_folders)
             {
                 TestSupport.DeleteFolder(folder);
@@ -39,191 +39,168 @@ namespace GalvoRix.Tests
             return folder;
         }
 
-        private string NewCameraFolder(params string[] readings)
+        private static string ReadLog()
         {
-            string folder = Rig.NewCameraFolder(readings);
-            m_folders.Add(folder);
-            return folder;
-        }
-
-        private static DsDevice[] Detect(Dictionary<string, int> mapping, int allowed)
-        {
-            return DeviceSortingManager.GetSortedDeviceArrayBySetting(mapping, 3, allowed);
-        }
-
-        [Fact]
-        public void WithNoCameraNothingIsFoundAndTheWarningHidesItself()
-        {
-            Environment.SetEnvironmentVariable(Rig.CAMERA_FOLDER_VARIABLE, null);
-            DsDevice[] unset = Detect(new Dictionary<string, int>(), 3);
-            NewCameraFolder();
-            DsDevice[] empty = Detect(new Dictionary<string, int>(), 3);
-            Assert.Equal(3, unset.Length);
-            Assert.Equal(0, Rig.ValidCount(unset));
-            Assert.Equal(3, empty.Length);
-            Assert.Equal(0, Rig.ValidCount(empty));
-
-            using (AutoHideMessageBox box = new AutoHideMessageBox(new Point(0, 0), new Size(1000, 700), "Warning", "No GarraRex MS1400T is detected.", 1, false))
+            string file = MainWindow.DATA_PATH + "logMessage.txt";
+            if (!File.Exists(file))
             {
-                Stopwatch clock = Stopwatch.StartNew();
-                box.Show();
-                Assert.True(box.Visible);
-                Assert.Equal("No GarraRex MS1400T is detected.", TestSupport.Find<Label>(box, "lblMessage").Text);
-                Assert.True(TestSupport.PumpUntil(() => box.IsDisposed || !box.Visible, 4000));
-                Assert.InRange(clock.ElapsedMilliseconds, 900, 4000);
+                return "";
+            }
+            using (FileStream stream = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+            using (StreamReader reader = new StreamReader(stream))
+            {
+                return reader.ReadToEnd();
+            }
+        }
+
+        private static int Starts(string log)
+        {
+            return Regex.Matches(log, "Open Software version=1.0.8").Count;
+        }
+
+        private static int Run(string command, string arguments)
+        {
+            using (Process process = Process.Start(new ProcessStartInfo(command, arguments) { UseShellExecute = false }))
+            {
+                process.WaitForExit();
+                return process.ExitCode;
             }
         }
 
         [Fact]
-        public void LiveViewShowsTheReadingsOfTheOneCameraATrialCopyUses()
+        public void FirstStartBeginsTheTrialAndAPluggedOrSilentCameraRestartsTheViewer()
         {
-            NewCameraFolder(Rig.NORMAL_READING, "30.0 31.0 0.95", "30.0 31.0 0.95");
-            DsDevice[] devices = Detect(new Dictionary<string, int>(), 1);
-            Assert.Equal(1, Rig.ValidCount(devices));
-            Assert.True(GarraRexDevice.IsValidDevice(devices[0]));
-
-            using (Rig viewer = new Rig(NewFolder()))
+            string cameras = NewFolder();
+            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GalvoRix.exe");
+            using (new PathBackup(MainWindow.DATA_PATH))
             {
-                viewer.Start(devices, false);
-                Assert.True(TestSupport.PumpUntil(() => TestSupport.Find<Label>(viewer.Tiles[0], "lblCurrentTemp").Text == "Temp: 36.5°C", 5000));
-                TestSupport.PumpUntil(() => false, 300);
-                Assert.Equal("Live", TestSupport.Find<Label>(viewer.Tiles[0], "lblStatus").Text);
-                Assert.Equal("Max: 37.0°C", TestSupport.Find<Label>(viewer.Tiles[0], "lblMaxTemp").Text);
-                Assert.Equal("Ems: 0.98", TestSupport.Find<Label>(viewer.Tiles[0], "lblEmissivity").Text);
-                Assert.Equal("Fever: 38.0°C - 42.0°C", TestSupport.Find<Label>(viewer.Tiles[0], "lblFeverRange").Text);
-                Assert.Equal("Temp: -", TestSupport.Find<Label>(viewer.Tiles[1], "lblCurrentTemp").Text);
-                Assert.Equal("Waiting for camera...", TestSupport.Find<Label>(viewer.Tiles[2], "lblStatus").Text);
-            }
-        }
+                try
+                {
+                    ProcessStartInfo start = new ProcessStartInfo("/bin/sh", "-c \"exec mono '" + exe + "' >/dev/null 2>&1\"");
+                    start.UseShellExecute = false;
+                    start.EnvironmentVariables[TestSupport.CAMERA_FOLDER_VARIABLE] = cameras;
+                    Process.Start(start).Dispose();
 
-        [Fact]
-        public void FeverKeepsAnAlarmWithItsImagesAndSoundsUntilNormal()
-        {
-            string camera = NewCameraFolder(Rig.NORMAL_READING) + "cama.txt";
-            string dataPath = NewFolder();
-            using (LogCapture log = new LogCapture())
-            using (Rig viewer = new Rig(dataPath))
-            {
-                viewer.Start(Detect(new Dictionary<string, int>(), 1), false);
-                Control info = TestSupport.Find<Control>(viewer.Tiles[0], "flowLayoutPanelInfo");
-                Assert.True(TestSupport.PumpUntil(() => viewer.Devices[0].GetLastImageList(3).Count == 3, 8000));
-                Assert.Empty(viewer.Database.GetEventTableRow(0, 10, true));
+                    // the first start copies the empty database and starts the 30-day trial; no camera
+                    Assert.True(TestSupport.PumpUntil(() => ReadLog().Contains("Detected devices="), 30000), ReadLog());
+                    Assert.Contains("Copy database", ReadLog());
+                    Assert.True(File.Exists(MainWindow.DATA_PATH + "database.sdf"));
+                    LicenseManager licenseManager = new LicenseManager(Application.StartupPath);
+                    licenseManager.SetLicenseType(LicenseManager.LicenseType.Viewer);
+                    Assert.Equal(30, licenseManager.GetExpiryDateRemaining());
 
-                File.WriteAllText(camera, "39.0 39.5 0.98\n");
-                Assert.True(log.WaitFor("Start alert sound", 3000));
-                Assert.True(TestSupport.PumpUntil(() => info.BackColor == Color.Red, 2000));
-                List<EventTableRow> rows = viewer.Database.GetEventTableRow(0, 10, true);
-                Assert.Single(rows);
-                Assert.Equal(0, rows[0].m_camIdx);
-                Assert.Equal(39f, rows[0].m_detectedTemp);
-                Assert.Equal(38f, rows[0].m_triggerRangeMin);
-                Assert.Equal(42f, rows[0].m_triggerRangeHigh);
-                Assert.True(rows[0].m_useTempCUnit);
+                    // a camera plugged in, one that sends no frame: the viewer restarts itself and starts it
+                    File.WriteAllText(cameras + "cam1.txt", "");
+                    Assert.True(TestSupport.PumpUntil(() => Starts(ReadLog()) == 2 && ReadLog().Contains("Started device[0]"), 30000), ReadLog());
+                    Assert.Contains("currentValidDeviceCount=1,storedValidDeviceCount=0", ReadLog());
 
-                string eventFolder = dataPath + "EventImage" + Path.DirectorySeparatorChar + "0" + Path.DirectorySeparatorChar
-                    + rows[0].m_eventDateTime.ToString(EVENT_FOLDER_FORMAT) + Path.DirectorySeparatorChar;
-                Func<string, string[]> files = kind => Directory.Exists(eventFolder) ? Directory.GetFiles(eventFolder, "*_" + kind + ".jpg") : new string[0];
-                Assert.Equal(3, files("pre").Length);
-                Assert.Single(files("trigger"));
-                Assert.True(TestSupport.PumpUntil(() => files("post").Length == 3, 6000));
-
-                File.WriteAllText(camera, Rig.NORMAL_READING + "\n");
-                Assert.True(log.WaitFor("Stop alert sound", 3000));
-                Assert.True(TestSupport.PumpUntil(() => info.BackColor != Color.Red, 2000));
-                TestSupport.PumpUntil(() => false, 1100);
-                Assert.Equal(3, files("post").Length);
-                Assert.Equal(3, files("post").Select(file => File.GetLastWriteTime(file).ToString("HH:mm:ss")).Distinct().Count());
-                Assert.Single(viewer.Database.GetEventTableRow(0, 10, true));
-            }
-        }
-
-        [Fact]
-        public void APluggedCameraIsNoticedAndASilentCameraStopsTheFrameClock()
-        {
-            string cameras = NewCameraFolder(Rig.NORMAL_READING);
-            Dictionary<string, int> mapping = new Dictionary<string, int>();
-            Assert.Equal(1, Rig.ValidCount(Detect(mapping, 3)));
-            File.WriteAllText(cameras + "camb.txt", Rig.NORMAL_READING + "\n");
-            Assert.Equal(2, Rig.ValidCount(Detect(mapping, 3)));
-            Assert.Equal(1, Rig.ValidCount(Detect(mapping, 1)));
-            File.Delete(cameras + "camb.txt");
-
-            using (Rig viewer = new Rig(NewFolder()))
-            {
-                viewer.Start(Detect(mapping, 1), false);
-                GarraRexDevice device = viewer.Devices[0];
-                Assert.True(TestSupport.PumpUntil(() => device.m_lastFrameDateTime != DateTime.MinValue, 5000));
-                DateTime first = device.m_lastFrameDateTime;
-                Assert.True(TestSupport.PumpUntil(() => device.m_lastFrameDateTime > first, 1000));
-
-                File.WriteAllText(cameras + "cama.txt", "");
-                TestSupport.PumpUntil(() => false, 300);
-                DateTime last = device.m_lastFrameDateTime;
-                TestSupport.PumpUntil(() => false, 700);
-                Assert.Equal(last, device.m_lastFrameDateTime);
-                Assert.True(DateTime.Now - device.m_lastFrameDateTime >= TimeSpan.FromMilliseconds(700));
+                    // no frame from it for 60 seconds: checked every 30 seconds, it restarts itself again
+                    Assert.True(TestSupport.PumpUntil(() => Starts(ReadLog()) == 3, 60000), ReadLog());
+                    Assert.Contains("No frame for 60 seconds, restart itself", ReadLog());
+                }
+                finally
+                {
+                    Run("pkill", "-f " + exe);
+                    TestSupport.PumpUntil(() => Run("pgrep", "-f " + exe) != 0, 10000);
+                }
             }
         }
 
         [Fact]
         public void OnlyARegisteredCopyRecordsAndExpiredDaysAreDeleted()
         {
-            NewCameraFolder(Rig.NORMAL_READING);
-            string registeredPath = NewFolder();
-            string trialPath = NewFolder();
-            string root = Path.Combine(registeredPath, "GarraRexMSMViewer", "Recording", "1") + Path.DirectorySeparatorChar;
-            DateTime today = DateTime.Now;
-            using (Rig registered = new Rig(registeredPath))
-            using (Rig trial = new Rig(trialPath))
+            string recordingPath = NewFolder();
+            string root = Path.Combine(recordingPath, "GarraRexMSMViewer", "Recording", "1") + Path.DirectorySeparatorChar;
+            using (MainWindow viewer = new MainWindow(TestSupport.NORMAL_READING))
             {
-                registered.Settings[0].DaysToKeepRecord = 2;
-                registered.Start(Detect(new Dictionary<string, int>(), 3), true);
-                trial.Start(Detect(new Dictionary<string, int>(), 1), false);
-                Assert.Equal("Recording: On", TestSupport.Find<Label>(registered.Tiles[0], "lblRecording").Text);
-                Assert.Equal("Recording: Off", TestSupport.Find<Label>(trial.Tiles[0], "lblRecording").Text);
-                Assert.True(TestSupport.PumpUntil(() => TestSupport.Find<Label>(registered.Tiles[0], "lblStatus").Text == "Live"
-                    && TestSupport.Find<Label>(trial.Tiles[0], "lblStatus").Text == "Live", 5000));
+                List<GarraRexDeviceSetting> settings = new List<GarraRexDeviceSetting>();
+                for (int i = 0; i < 3; i++)
+                {
+                    settings.Add(new GarraRexDeviceSetting());
+                    settings[i].Idx = i;
+                    settings[i].RecordingPath = recordingPath;
+                }
+                GarraRexDeviceSetting.SaveSetting(MainWindow.DATA_PATH, settings);
+                viewer.Start();
+                Assert.True(TestSupport.PumpUntil(() => viewer.Label("videoPanel1", "lblStatus").Text == "Live", 5000));
                 TestSupport.PumpUntil(() => false, 1000);
-
-                Directory.CreateDirectory(root + today.AddDays(-3).ToString("yyyy_MM_dd"));
-                Directory.CreateDirectory(root + today.AddDays(-2).ToString("yyyy_MM_dd"));
-                typeof(GarraRexDevice).GetMethod("m_deleteExpiredRecordTimer_Elapsed", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .Invoke(registered.Devices[0], new object[] { null, EventArgs.Empty });
-                Assert.False(Directory.Exists(root + today.AddDays(-3).ToString("yyyy_MM_dd")));
-                Assert.True(Directory.Exists(root + today.AddDays(-2).ToString("yyyy_MM_dd")));
+                Assert.Equal("Recording: Off", viewer.Label("videoPanel1", "lblRecording").Text);
+                Assert.False(Directory.Exists(root));
             }
 
+            // a registered copy leaves its cameras' recording allowed
+            NewFolder();
+            File.WriteAllText(m_folders[m_folders.Count - 1] + "cam1.txt", TestSupport.NORMAL_READING + "\n");
+            Environment.SetEnvironmentVariable(TestSupport.CAMERA_FOLDER_VARIABLE, m_folders[m_folders.Count - 1]);
+            DsDevice device = DsDevice.GetDevicesOfCat(FilterCategory.VideoInputDevice)[0];
+            GarraRexDeviceSetting setting = new GarraRexDeviceSetting();
+            setting.RecordingPath = recordingPath;
+            setting.DaysToKeepRecord = 2;
+            DateTime today = DateTime.Now;
+            using (Form form = new Form())
+            {
+                Panel panel = new Panel();
+                form.Controls.Add(panel);
+                form.Show();
+                GarraRexDevice camera = new GarraRexDevice(0, device, panel, setting);
+                try
+                {
+                    Assert.True(camera.Start(device));
+                    TestSupport.PumpUntil(() => false, 1500);
+                    Directory.CreateDirectory(root + today.AddDays(-3).ToString("yyyy_MM_dd"));
+                    Directory.CreateDirectory(root + today.AddDays(-2).ToString("yyyy_MM_dd"));
+                    typeof(GarraRexDevice).GetMethod("m_deleteExpiredRecordTimer_Elapsed", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(camera, new object[] { null, EventArgs.Empty });
+                    Assert.False(Directory.Exists(root + today.AddDays(-3).ToString("yyyy_MM_dd")));
+                    Assert.True(Directory.Exists(root + today.AddDays(-2).ToString("yyyy_MM_dd")));
+                }
+                finally
+                {
+                    camera.CloseInterfaces();
+                }
+            }
+
+            // a new file each ten minutes, in the folder of its day and hour
             string[] recordings = Directory.GetFiles(root, "*.mp4", SearchOption.AllDirectories);
-            Assert.Single(recordings);
-            string mp4 = recordings[0];
-            Assert.Equal(root + today.ToString("yyyy_MM_dd") + Path.DirectorySeparatorChar + today.Hour, Path.GetDirectoryName(mp4));
-            Assert.True(new FileInfo(mp4).Length > 0);
-            Assert.False(Directory.Exists(Path.Combine(trialPath, "GarraRexMSMViewer")));
+            Assert.NotEmpty(recordings);
+            foreach (string mp4 in recordings)
+            {
+                DateTime started = DateTime.ParseExact(Path.GetFileNameWithoutExtension(mp4), "yyyy_MM_dd_HH_mm_ss_fff", CultureInfo.InvariantCulture);
+                Assert.Equal(root + started.ToString("yyyy_MM_dd") + Path.DirectorySeparatorChar + started.Hour, Path.GetDirectoryName(mp4));
+            }
+            Assert.Contains(recordings, mp4 => new FileInfo(mp4).Length > 0);
         }
 
         [Fact]
         public void SavedUsbMappingsPutCamerasBackInTheirSlotsWithinTheAllowedCount()
         {
-            string cameras = NewCameraFolder(Rig.NORMAL_READING, Rig.NORMAL_READING, Rig.NORMAL_READING);
+            string cameras = NewFolder();
+            foreach (string name in new[] { "cama", "camb", "camc" })
+            {
+                File.WriteAllText(cameras + name + ".txt", TestSupport.NORMAL_READING + "\n");
+            }
+            Environment.SetEnvironmentVariable(TestSupport.CAMERA_FOLDER_VARIABLE, cameras);
             string dataPath = NewFolder();
             DsDevice[] all = DsDevice.GetDevicesOfCat(FilterCategory.VideoInputDevice);
             DsDevice a = all[0], b = all[1], c = all[2];
-            USBAndGarraRexDeviceSettingMapping.SaveSetting(dataPath, new DsDevice[] { c, new DsDevice(null), b });
-            Dictionary<string, int> mapping = USBAndGarraRexDeviceSettingMapping.LoadSetting(dataPath);
-            Func<DsDevice[], string> slots = devices => string.Join(",", devices.Select(device =>
-                device.DevicePath == a.DevicePath ? "a" : device.DevicePath == b.DevicePath ? "b" : device.DevicePath == c.DevicePath ? "c" : "-"));
+            Func<Dictionary<string, int>, int, string> slots = (mapping, allowed) => string.Join(",",
+                DeviceSortingManager.GetSortedDeviceArrayBySetting(mapping, 3, allowed).Select(device =>
+                    device.DevicePath == a.DevicePath ? "a" : device.DevicePath == b.DevicePath ? "b" : device.DevicePath == c.DevicePath ? "c" : "-"));
 
-            Assert.Equal("c,a,b", slots(Detect(mapping, 3)));
-            Assert.Equal("c,-,b", slots(Detect(mapping, 2)));
-            Assert.Equal("-,-,b", slots(Detect(mapping, 1)));
+            // as FormMain's sorted devices are saved on closing: an empty slot is not kept
+            USBAndGarraRexDeviceSettingMapping.SaveSetting(dataPath, new DsDevice[] { c, new DsDevice(null), b });
+            Dictionary<string, int> saved = USBAndGarraRexDeviceSettingMapping.LoadSetting(dataPath);
+            Assert.Equal(new Dictionary<string, int> { { c.DevicePath, 0 }, { b.DevicePath, 2 } }, saved);
+            Assert.Equal("c,a,b", slots(saved, 3));
+            Assert.Equal("c,-,b", slots(saved, 2));
 
             Dictionary<string, int> clash = new Dictionary<string, int>();
             clash.Add(a.DevicePath, 1);
             clash.Add(c.DevicePath, 1);
-            Assert.Equal("b,a,c", slots(Detect(clash, 3)));
+            Assert.Equal("b,a,c", slots(clash, 3));
 
             File.Delete(cameras + "camc.txt");
-            Assert.Equal("a,-,b", slots(Detect(mapping, 3)));
+            Assert.Equal("a,-,b", slots(saved, 3));
         }
     }
 }

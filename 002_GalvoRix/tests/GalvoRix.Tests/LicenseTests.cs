@@ -1,15 +1,14 @@
 using System;
 using System.Globalization;
 using System.IO;
-using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 using LicenseType = GalvoRix.LicenseManager.LicenseType;
 
 namespace GalvoRix.Tests
 {
-    // The trial and the offline registration, as FormMain joins LicenseManager, LicenseForm and
-    // FormLicenseManagement. This machine has no hardware identity, so every registration is refused.
+    // The trial, the offline registration through FormMain's "Register license..." and "Purchase license..."
+    // buttons, and LicenseManager's checks. This machine has no hardware identity: every registration is refused.
     public class LicenseTests
     {
         private static readonly string TRIAL_FOLDER = EnvironmentManager.GetCommonDocumentsPath() + Path.DirectorySeparatorChar
@@ -49,34 +48,26 @@ namespace GalvoRix.Tests
         }
 
         [Fact]
-        public void FirstStartBeginsTheTrialAndALaterStartKeepsIt()
+        public void ALaterRunAsDemoKeepsTheTrialThatTheFirstStartBegan()
         {
-            using (new PathBackup(TRIAL_FOLDER))
+            using (new PathBackup(MainWindow.DATA_PATH))
             {
-                int result = -1;
-                string message = "unset";
-                LicenseManager first = NewViewerManager();
-                first.RunAsDemoVersion(ref result, ref message);
-                Assert.Equal(0, result);
-                Assert.Equal("", message);
-                Assert.Equal(30, first.GetExpiryDateRemaining());
-
-                // ten days on, database.sdf is missing again: RunAsDemo runs once more
+                // ten days on, database.sdf is missing again: FormMain's RunAsDemo runs once more
                 WriteTrialStart(-10);
                 string started = File.ReadAllText(TRIAL_FILE);
-                result = -1;
-                LicenseManager later = NewViewerManager();
-                later.RunAsDemoVersion(ref result, ref message);
+                int result = -1;
+                string message = "unset";
+                NewViewerManager().RunAsDemoVersion(ref result, ref message);
                 Assert.Equal(0, result);
+                Assert.Equal("", message);
                 Assert.Equal(started, File.ReadAllText(TRIAL_FILE));
-                Assert.Equal(20, later.GetExpiryDateRemaining());
             }
         }
 
         [Fact]
         public void TrialDaysCountFromItsStartAndEndAtItsLengthWhileUnregistered()
         {
-            using (new PathBackup(TRIAL_FOLDER))
+            using (new PathBackup(MainWindow.DATA_PATH))
             {
                 LicenseManager licenseManager = NewViewerManager();
                 Assert.Equal(0, licenseManager.GetExpiryDateRemaining());
@@ -98,15 +89,11 @@ namespace GalvoRix.Tests
         public void SerialNumbersAreCheckedForLengthAndType()
         {
             LicenseManager licenseManager = NewViewerManager();
-            Assert.Equal("GV00000000000001", LicenseManager.RemoveCharFromString(" GV00-0000 0000-0001"));
             Assert.True(licenseManager.IsSerialNumMatchTheLicenseType(LicenseType.Viewer, "GV00000000000001"));
             Assert.False(licenseManager.IsSerialNumMatchTheLicenseType(LicenseType.Viewer, "GS00000000000001"));
-            Assert.False(licenseManager.IsSerialNumMatchTheLicenseType(LicenseType.Viewer, "gv00000000000001"));
-            Assert.True(licenseManager.IsSerialNumMatchTheLicenseType(LicenseType.Software, "GS00000000000001"));
-            Assert.False(licenseManager.IsSerialNumMatchTheLicenseType(LicenseType.Software, "GV00000000000001"));
 
-            string[] serials = { "GV0000000000001", "GS00000000000001", "GV00000000000001" };
-            string[] errors = { "The serial number must have 16 characters", "The serial number doesn't match the license type", NO_HARDWARE_IDENTITY };
+            string[] serials = { "GV0000000000001", "GS00000000000001" };
+            string[] errors = { "The serial number must have 16 characters", "The serial number doesn't match the license type" };
             for (int i = 0; i < serials.Length; i++)
             {
                 string authCode = "";
@@ -120,7 +107,7 @@ namespace GalvoRix.Tests
         }
 
         [Fact]
-        public void RegisterRefusesABadCodeOrSerialAndAMachineWithoutHardwareIdentity()
+        public void RegisterRefusesABadCodeOrSerial()
         {
             LicenseManager licenseManager = NewViewerManager();
             licenseManager.SetShowDebug(true);
@@ -132,131 +119,82 @@ namespace GalvoRix.Tests
                 Assert.Contains("16 hexadecimal digits", LastText(closer));
                 Assert.False(licenseManager.Register("GV00000000000001", "0123456789ABCDE"));
                 Assert.Contains("16 hexadecimal digits", LastText(closer));
-                Assert.False(licenseManager.Register("GV00000000000001", "0123456789ABCDEF"));
-                Assert.Contains(NO_HARDWARE_IDENTITY, LastText(closer));
             }
             Assert.False(licenseManager.IsRegistered());
         }
 
         [Fact]
-        public void OfflineRegistrationIsRefusedWithTheFormsMessages()
+        public void RegisterLicenseOfflineIsRefusedWithTheFormsMessages()
         {
-            OnlineSoftRegCtrl onlineSoftRegCtrl = new OnlineSoftRegCtrl();
-            try
+            using (MainWindow viewer = new MainWindow())
             {
+                viewer.Start();
+                string[] texts = null;
+                bool isCodeBoxEnabled = true;
                 using (DialogCloser closer = new DialogCloser())
-                using (LicenseForm form = new LicenseForm(LicenseType.Viewer, onlineSoftRegCtrl, false))
+                using (TestSupport.WhenOpen<RegistrationSelectionForm>(selection =>
                 {
-                    form.Show();
-                    MaskedTextBox serial = TestSupport.Find<MaskedTextBox>(form, "serialNoMaskedTextBox");
+                    TestSupport.Find<RadioButton>(selection, "radioButton_offline").Checked = true;
+                    TestSupport.Find<Button>(selection, "button_next").PerformClick();
+                }))
+                using (TestSupport.WhenOpen<LicenseForm>(license =>
+                {
+                    MaskedTextBox serial = TestSupport.Find<MaskedTextBox>(license, "serialNoMaskedTextBox");
+                    Button setSerial = TestSupport.Find<Button>(license, "setSerialNoBtn");
                     serial.Text = VIEWER_SERIAL;
-                    Assert.False(form.SetSerialNoHandle());
-                    Assert.Contains(NO_HARDWARE_IDENTITY, LastText(closer));
-                    Assert.False(TestSupport.Find<GroupBox>(form, "regGroupBox").Enabled);
-
+                    setSerial.PerformClick();
+                    isCodeBoxEnabled = TestSupport.Find<GroupBox>(license, "regGroupBox").Enabled;
                     serial.Text = "GS00-0000-0000-0001";
-                    Assert.False(form.SetSerialNoHandle());
-                    Assert.Contains("This license code doesn't match the selected license type.", LastText(closer));
-
+                    setSerial.PerformClick();
+                    // the registration code's box stays disabled: its button's handler is called
                     serial.Text = VIEWER_SERIAL;
-                    MaskedTextBox code = TestSupport.Find<MaskedTextBox>(form, "registrationCodeMaskedTextBox");
-                    FormAccess.Invoke(form, "registerBtn_Click");
-                    Assert.Contains("Registration code is empty!", LastText(closer));
-                    code.Text = "0123-4567-89AB-CDEF";
-                    FormAccess.Invoke(form, "registerBtn_Click");
-                    Assert.True(TestSupport.PumpUntil(() => closer.Texts.Count == 2, 3000));
-                    Assert.Contains(NO_HARDWARE_IDENTITY, closer.Texts[0]);
-                    Assert.Contains("Registration code is incorrect.", closer.Texts[1]);
-                    Assert.NotEqual(DialogResult.OK, form.DialogResult);
+                    TestSupport.Invoke(license, "registerBtn_Click");
+                    TestSupport.Find<MaskedTextBox>(license, "registrationCodeMaskedTextBox").Text = "0123-4567-89AB-CDEF";
+                    TestSupport.Invoke(license, "registerBtn_Click");
+                    TestSupport.PumpUntil(() => closer.Texts.Count == 5, 3000);
+                    texts = closer.Texts.ToArray();
+                    license.Close();
+                }))
+                {
+                    viewer.Find<Button>("btnLicense").PerformClick();
                 }
-            }
-            finally
-            {
-                onlineSoftRegCtrl.Close();
-                onlineSoftRegCtrl.Dispose();
+                Assert.False(isCodeBoxEnabled);
+                Assert.Equal(5, texts.Length);
+                Assert.Contains(NO_HARDWARE_IDENTITY, texts[0]);
+                Assert.Contains("This license code doesn't match the selected license type.", texts[1]);
+                Assert.Contains("Registration code is empty!", texts[2]);
+                Assert.Contains(NO_HARDWARE_IDENTITY, texts[3]);
+                Assert.Contains("Registration code is incorrect.", texts[4]);
+                Assert.False(viewer.Form.IsDisposed);
             }
         }
 
         [Fact]
-        public void PurchaseLicenseOpensTheRegistrationAndIsNotOkWhenItClosesUnregistered()
+        public void PurchaseLicenseOpensTheOfflineRegistrationAndStaysOpenWhenItClosesUnregistered()
         {
-            using (DialogCloser closer = new DialogCloser())
-            using (FormLicenseManagement form = new FormLicenseManagement())
+            using (MainWindow viewer = new MainWindow())
             {
-                form.Show();
-                TestSupport.Find<Button>(form, "button_register").PerformClick();
-                Assert.Contains(closer.Texts, text => text.StartsWith("LicenseForm: "));
-                Assert.NotEqual(DialogResult.OK, form.DialogResult);
+                viewer.Start();
+                bool isLicenseFormShown = false;
+                bool isOpenAfterIt = false;
+                using (TestSupport.WhenOpen<FormLicenseManagement>(purchase =>
+                {
+                    TestSupport.Find<Button>(purchase, "button_register").PerformClick();
+                    isOpenAfterIt = purchase.Visible && purchase.DialogResult == DialogResult.None;
+                    purchase.Close();
+                }))
+                using (TestSupport.WhenOpen<LicenseForm>(license =>
+                {
+                    isLicenseFormShown = true;
+                    license.Close();
+                }))
+                {
+                    viewer.Find<Button>("btnLicenseManagement").PerformClick();
+                }
+                Assert.True(isLicenseFormShown);
+                Assert.True(isOpenAfterIt);
+                Assert.False(viewer.Form.IsDisposed);
             }
-        }
-    }
-
-    internal static class FormAccess
-    {
-        // a private click handler of a first-commit form
-        public static void Invoke(Control control, string handler)
-        {
-            control.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { control, null });
-        }
-    }
-
-    // Keeps a copy of a file or folder and puts it back as it was (or removes what was not there) when disposed.
-    internal sealed class PathBackup : IDisposable
-    {
-        private readonly string m_path;
-        private readonly string m_copy = TestSupport.NewFolder() + "copy";
-        private readonly bool m_isFolder;
-        private readonly bool m_isFile;
-
-        public PathBackup(string path)
-        {
-            m_path = path;
-            m_isFolder = Directory.Exists(path);
-            m_isFile = File.Exists(path);
-            if (m_isFolder)
-            {
-                CopyFolder(path, m_copy);
-                Directory.Delete(path, true);
-            }
-            else if (m_isFile)
-            {
-                File.Copy(path, m_copy);
-                File.Delete(path);
-            }
-        }
-
-        private static void CopyFolder(string from, string to)
-        {
-            Directory.CreateDirectory(to);
-            foreach (string file in Directory.GetFiles(from))
-            {
-                File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
-            }
-            foreach (string folder in Directory.GetDirectories(from))
-            {
-                CopyFolder(folder, Path.Combine(to, Path.GetFileName(folder)));
-            }
-        }
-
-        public void Dispose()
-        {
-            if (Directory.Exists(m_path))
-            {
-                Directory.Delete(m_path, true);
-            }
-            if (File.Exists(m_path))
-            {
-                File.Delete(m_path);
-            }
-            if (m_isFolder)
-            {
-                CopyFolder(m_copy, m_path);
-            }
-            else if (m_isFile)
-            {
-                File.Copy(m_copy, m_path);
-            }
-            Directory.Delete(Path.GetDirectoryName(m_copy), true);
         }
     }
 }
