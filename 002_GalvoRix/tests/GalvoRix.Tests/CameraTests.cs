@@ -39,20 +39,6 @@ namespace GalvoRix.Tests
             return folder;
         }
 
-        private static string ReadLog()
-        {
-            string file = MainWindow.DATA_PATH + "logMessage.txt";
-            if (!File.Exists(file))
-            {
-                return "";
-            }
-            using (FileStream stream = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-            using (StreamReader reader = new StreamReader(stream))
-            {
-                return reader.ReadToEnd();
-            }
-        }
-
         private static int Starts(string log)
         {
             return Regex.Matches(log, "Open Software version=1.0.8").Count;
@@ -82,8 +68,8 @@ namespace GalvoRix.Tests
                     Process.Start(start).Dispose();
 
                     // the first start copies the empty database and starts the 30-day trial; no camera
-                    Assert.True(TestSupport.PumpUntil(() => ReadLog().Contains("Detected devices="), 30000), ReadLog());
-                    Assert.Contains("Copy database", ReadLog());
+                    Assert.True(TestSupport.PumpUntil(() => MainWindow.Log().Contains("Detected devices="), 30000), MainWindow.Log());
+                    Assert.Contains("Copy database", MainWindow.Log());
                     Assert.True(File.Exists(MainWindow.DATA_PATH + "database.sdf"));
                     LicenseManager licenseManager = new LicenseManager(Application.StartupPath);
                     licenseManager.SetLicenseType(LicenseManager.LicenseType.Viewer);
@@ -91,12 +77,12 @@ namespace GalvoRix.Tests
 
                     // a camera plugged in, one that sends no frame: the viewer restarts itself and starts it
                     File.WriteAllText(cameras + "cam1.txt", "");
-                    Assert.True(TestSupport.PumpUntil(() => Starts(ReadLog()) == 2 && ReadLog().Contains("Started device[0]"), 30000), ReadLog());
-                    Assert.Contains("currentValidDeviceCount=1,storedValidDeviceCount=0", ReadLog());
+                    Assert.True(TestSupport.PumpUntil(() => Starts(MainWindow.Log()) == 2 && MainWindow.Log().Contains("Started device[0]"), 30000), MainWindow.Log());
+                    Assert.Contains("currentValidDeviceCount=1,storedValidDeviceCount=0", MainWindow.Log());
 
                     // no frame from it for 60 seconds: checked every 30 seconds, it restarts itself again
-                    Assert.True(TestSupport.PumpUntil(() => Starts(ReadLog()) == 3, 60000), ReadLog());
-                    Assert.Contains("No frame for 60 seconds, restart itself", ReadLog());
+                    Assert.True(TestSupport.PumpUntil(() => Starts(MainWindow.Log()) == 3, 60000), MainWindow.Log());
+                    Assert.Contains("No frame for 60 seconds, restart itself", MainWindow.Log());
                 }
                 finally
                 {
@@ -129,9 +115,9 @@ namespace GalvoRix.Tests
             }
 
             // a registered copy leaves its cameras' recording allowed
-            NewFolder();
-            File.WriteAllText(m_folders[m_folders.Count - 1] + "cam1.txt", TestSupport.NORMAL_READING + "\n");
-            Environment.SetEnvironmentVariable(TestSupport.CAMERA_FOLDER_VARIABLE, m_folders[m_folders.Count - 1]);
+            string cameras = NewFolder();
+            File.WriteAllText(cameras + "cam1.txt", TestSupport.NORMAL_READING + "\n");
+            Environment.SetEnvironmentVariable(TestSupport.CAMERA_FOLDER_VARIABLE, cameras);
             DsDevice device = DsDevice.GetDevicesOfCat(FilterCategory.VideoInputDevice)[0];
             GarraRexDeviceSetting setting = new GarraRexDeviceSetting();
             setting.RecordingPath = recordingPath;

@@ -308,8 +308,13 @@ namespace GalvoRix.Tests
             return (T)TestSupport.OpenForms().Find(form => form is T && !m_formsBefore.Contains(form));
         }
 
-        public string Log()
+        // the lines FormMain logs, as the log window shows them (written by each start, also of GalvoRix.exe)
+        public static string Log()
         {
+            if (!File.Exists(DATA_PATH + "logMessage.txt"))
+            {
+                return "";
+            }
             using (FileStream stream = new FileStream(DATA_PATH + "logMessage.txt", FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             using (StreamReader reader = new StreamReader(stream))
             {

@@ -103,7 +103,7 @@ namespace GalvoRix.Tests
                 Assert.Empty(history.Items);
 
                 File.WriteAllText(camera, "39.0 39.5 0.98\n");
-                Assert.True(TestSupport.PumpUntil(() => history.Items.Count == 1 && viewer.Log().Contains("Start alert sound"), 3000));
+                Assert.True(TestSupport.PumpUntil(() => history.Items.Count == 1 && MainWindow.Log().Contains("Start alert sound"), 3000));
                 Assert.True(TestSupport.PumpUntil(() => info.BackColor == Color.Red, 2000));
                 EventTableRow row = (EventTableRow)history.Items[0].Tag;
                 Assert.Equal(new[] { "1", row.m_eventDateTime.ToString("yyyy/MM/dd HH:mm:ss"), "39°C" },
@@ -119,7 +119,7 @@ namespace GalvoRix.Tests
                 Assert.True(TestSupport.PumpUntil(() => count("post") == 3, 6000));
 
                 File.WriteAllText(camera, TestSupport.NORMAL_READING + "\n");
-                Assert.True(TestSupport.PumpUntil(() => viewer.Log().Contains("Stop alert sound"), 3000));
+                Assert.True(TestSupport.PumpUntil(() => MainWindow.Log().Contains("Stop alert sound"), 3000));
                 Assert.True(TestSupport.PumpUntil(() => info.BackColor != Color.Red, 2000));
                 TestSupport.PumpUntil(() => false, 1100);
                 Assert.Equal(3, count("post"));
@@ -215,7 +215,7 @@ namespace GalvoRix.Tests
             using (MainWindow viewer = new MainWindow("39.5 39.5 0.98"))
             {
                 viewer.Start();
-                Assert.True(TestSupport.PumpUntil(() => viewer.Log().Contains("Start alert sound"), 5000));
+                Assert.True(TestSupport.PumpUntil(() => MainWindow.Log().Contains("Start alert sound"), 5000));
                 using (TestSupport.WhenOpen<FormCamSetting>(dialog =>
                 {
                     TestSupport.Find<CheckBox>(dialog, "checkBoxEnableAlarmSound").Checked = false;
@@ -228,7 +228,7 @@ namespace GalvoRix.Tests
                 }
                 // still in the range, which now starts at the camera's Max. reading: the sound stops
                 Assert.Equal("Fever: 39.5°C - 41.0°C", viewer.Label("videoPanel1", "lblFeverRange").Text);
-                Assert.True(TestSupport.PumpUntil(() => viewer.Log().Contains("Stop alert sound"), 2000));
+                Assert.True(TestSupport.PumpUntil(() => MainWindow.Log().Contains("Stop alert sound"), 2000));
                 GarraRexDeviceSetting saved = GarraRexDeviceSetting.LoadSetting(MainWindow.DATA_PATH)[0];
                 Assert.False(saved.EnableAlertSound);
                 Assert.True(saved.UseDeviceMaxValue);
@@ -237,7 +237,7 @@ namespace GalvoRix.Tests
                 viewer.Restart();
                 Assert.True(TestSupport.PumpUntil(() => viewer.Label("videoPanel1", "lblFeverRange").Text == "Fever: 39.5°C - 41.0°C", 5000));
                 TestSupport.PumpUntil(() => false, 500);
-                Assert.Single(Regex.Matches(viewer.Log(), "Start alert sound"));
+                Assert.Single(Regex.Matches(MainWindow.Log(), "Start alert sound"));
             }
         }
 
