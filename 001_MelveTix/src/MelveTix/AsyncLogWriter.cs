@@ -442,7 +442,11 @@ namespace MelveTix
                     {
                         if (((m_logQ[i]).Count) > 0)
                         {
-                            String log  = (String)(m_logQ[i]).Dequeue();
+                            String log;
+                            lock (m_locker[i])
+                            {
+                                log = (String)(m_logQ[i]).Dequeue();
+                            }
                             if (log != null && log  != string.Empty)
                             {
                                 if (i != ALW_QUEUE_LOG_LOCKER && i != ALW_QUEUE_LOG_WDT)
@@ -466,10 +470,14 @@ namespace MelveTix
                 {
                     while (((m_logQ[i]).Count) > 0)
                     {
-                        String log = (String)(m_logQ[i]).Dequeue();
+                        String log;
+                        lock (m_locker[i])
+                        {
+                            log = (String)(m_logQ[i]).Dequeue();
+                        }
                         if (log != null && log != string.Empty)
                         {
-                            if (i != ALW_QUEUE_LOG_LOCKER || i != ALW_QUEUE_LOG_WDT)
+                            if (i != ALW_QUEUE_LOG_LOCKER && i != ALW_QUEUE_LOG_WDT)
                             {
                                 WriteToGUI(log); 
                             }
@@ -488,10 +496,17 @@ namespace MelveTix
 
         public void WriteToGUI(String text)
         {
-            // raise the event
-            if (null != OnUpdateAsyncLogWriterForm)
+            try
             {
-                OnUpdateAsyncLogWriterForm(this, text);
+                // raise the event
+                if (null != OnUpdateAsyncLogWriterForm)
+                {
+                    OnUpdateAsyncLogWriterForm(this, text);
+                }
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine(e.Message);
             }
         }
 
@@ -572,7 +587,7 @@ namespace MelveTix
                         m_fileStream[fileStreamIdx].Seek(nextPos, SeekOrigin.Begin);
                         m_fileStream[fileStreamIdx].Write(enc.GetBytes(EMTPY_STRING), 0, enc.GetByteCount(EMTPY_STRING));
 
-                        nextPos = 0;
+                        nextPos = 10;
                     }
 
                     m_fileStream[fileStreamIdx].Seek(nextPos, SeekOrigin.Begin);
