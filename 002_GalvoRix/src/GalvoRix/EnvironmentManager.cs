@@ -53,12 +53,12 @@ namespace GalvoRix
                 ProcessStartInfo startInfo = new ProcessStartInfo(Application.ExecutablePath);
                 startInfo.Verb = "runas";
                 Process.Start(startInfo);
+                Environment.Exit(0);
             }
             catch (Exception ex)
             {
                 AsyncLogWriter.logCatch(null, ex);
             }
-            Environment.Exit(0);
         }
 
         public static double ConvertUnit(bool useCUnit, double celsius)

@@ -28,6 +28,7 @@ namespace GalvoRix {
                     m_soundPlayer.PlayLooping();
                 }
                 catch (Exception ex) {
+                    m_isPlaying = false;
                     AsyncLogWriter.logCatch(this, ex);
                 }
             }

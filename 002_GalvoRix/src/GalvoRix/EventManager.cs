@@ -74,7 +74,7 @@ namespace GalvoRix {
         public bool GetEventTriggering(int idx, EventInfo.EventType eventType) {
             bool result = false;
             lock (m_lock) {
-                result = m_eventInfo[idx].m_eventStatus[EventInfo.EventType.Overheat].m_status == EventInfo.EventStatus.Triggering;
+                result = m_eventInfo[idx].m_eventStatus[eventType].m_status == EventInfo.EventStatus.Triggering;
             }
             return result;
         }

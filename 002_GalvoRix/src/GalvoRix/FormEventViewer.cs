@@ -122,12 +122,17 @@ namespace GalvoRix {
         internal void SetEventTableRow(EventTableRow row, bool needToHighlineSelection) {
             pictureBoxLoop.BackgroundImage = null;
             m_eventTableRow = row;
+            if (m_infoList != null) {
+                m_infoList.ForEach(info => info.m_img.Dispose());
+            }
             m_infoList = m_prePostEventManager.GetImageInfo(m_eventTableRow);
             m_loopTimer.Start();
             lblEventDateTime.Text = row.m_eventDateTime.ToString("yyyy/MM/dd HH:mm:ss");
             lblCurrentTemp.Text = row.m_detectedTemp + EnvironmentManager.GetUnitString(row.m_useTempCUnit);
             lblMaxTemp.Text = row.m_triggerRangeMin +  EnvironmentManager.GetUnitString(row.m_useTempCUnit) + " - " + row.m_triggerRangeHigh + EnvironmentManager.GetUnitString(row.m_useTempCUnit);
-            flowLayoutPanelThumbnail.Controls.Clear();
+            while (flowLayoutPanelThumbnail.Controls.Count > 0) {
+                flowLayoutPanelThumbnail.Controls[0].Dispose();
+            }
             for (int i = 0; i < m_infoList.Count; i++) {
                 PrePostEventManager.EventImageInfo info = m_infoList[i];
                 ImageViewerUI ui = new ImageViewerUI();

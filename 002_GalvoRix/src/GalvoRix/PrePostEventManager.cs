@@ -191,15 +191,15 @@ namespace GalvoRix
                 EventImageInfo info = new EventImageInfo();
                 System.Drawing.Bitmap img = (System.Drawing.Bitmap)System.Drawing.Bitmap.FromFile(file);
                 info.m_img = img;
-                if (file.Contains("pre"))
+                if (Path.GetFileName(file).Contains("pre"))
                 {
                     info.m_type = SaveImageInfoType.Pre;
                 }
-                else if (file.Contains("trigger"))
+                else if (Path.GetFileName(file).Contains("trigger"))
                 {
                     info.m_type = SaveImageInfoType.Trigger;
                 }
-                else if (file.Contains("post"))
+                else if (Path.GetFileName(file).Contains("post"))
                 {
                     info.m_type = SaveImageInfoType.Post;
                 }

@@ -175,8 +175,10 @@ namespace GalvoRix
 
                
             }
-            catch
+            catch (Exception ex)
             {
+                AsyncLogWriter.logCatch(this, ex);
+                CloseInterfaces();
                 return false;
             }
             finally
@@ -346,7 +348,7 @@ namespace GalvoRix
             {
                 List<ImageInfo> list = new List<ImageInfo>();
                 int count = 0;
-                for (int i = 0; i < m_imageQueue.Count; i++)
+                for (int i = Math.Max(0, m_imageQueue.Count - numOfImage); i < m_imageQueue.Count; i++)
                 {
                     ImageInfo imgInfo = m_imageQueue.ToArray()[i];
                     list.Add(imgInfo);
@@ -386,6 +388,10 @@ namespace GalvoRix
             {
                 lock (m_lockImageList)
                 {
+                    if (m_lastImageInfo != null && !m_imageQueue.Contains(m_lastImageInfo))
+                    {
+                        m_lastImageInfo.m_img.Dispose();
+                    }
                     m_lastImageInfo = new ImageInfo();
                     m_lastImageInfo.m_imageDateTime = DateTime.Now;
                     m_lastImageInfo.m_img = img;
@@ -395,9 +401,9 @@ namespace GalvoRix
                         m_lastSecond = m_lastImageInfo.m_imageDateTime.Second;
                         if (m_imageQueue.Count > GarraRexDevice.MAX_IMAGE_QUEUE_SIZE)
                         {
-                            m_imageQueue.Dequeue();
+                            m_imageQueue.Dequeue().m_img.Dispose();
                         }
-                        if (OnPrePostFrameReadyEvent != null)
+                        if (OnPrePostFrameReadyEvent != null && !m_isNormalWebCam)
                         {
                             const int minute_offset = 0;
                             double currentTemp, maxTemp, emissivity;
@@ -421,9 +427,6 @@ namespace GalvoRix
                     const int minute_offset = 0;
 
                     double currentTemp, maxTemp, emissivity;
-                    currentTemp = ConvertDataToDouble(cameraInfo[infoStartPos + minute_offset + 0], cameraInfo[infoStartPos + 1 + minute_offset], 10d);
-                    maxTemp = ConvertDataToDouble(cameraInfo[infoStartPos + minute_offset + 2], cameraInfo[infoStartPos + 3 + minute_offset], 10d);
-                    emissivity = ConvertDataToDouble(cameraInfo[infoStartPos + minute_offset + 4], cameraInfo[infoStartPos + 5 + minute_offset], (double)(100d)) + (double)0.01;
                     m_lastFrameDateTime = DateTime.Now;
                     if (m_isNormalWebCam)
                     {
@@ -431,6 +434,9 @@ namespace GalvoRix
                     }
                     else
                     {
+                        currentTemp = ConvertDataToDouble(cameraInfo[infoStartPos + minute_offset + 0], cameraInfo[infoStartPos + 1 + minute_offset], 10d);
+                        maxTemp = ConvertDataToDouble(cameraInfo[infoStartPos + minute_offset + 2], cameraInfo[infoStartPos + 3 + minute_offset], 10d);
+                        emissivity = ConvertDataToDouble(cameraInfo[infoStartPos + minute_offset + 4], cameraInfo[infoStartPos + 5 + minute_offset], (double)(100d)) + (double)0.01;
                         OnFrameReadyEvent(this,m_idx,img, currentTemp, maxTemp, emissivity);
                     }
                    
@@ -614,6 +620,7 @@ namespace GalvoRix
                 AsyncLogWriter.logMessage(this, "CloseInterfaces, cam" + (m_idx + 1) + ", end media control");
             }
 
+            m_videoPanel.SizeChanged -= m_videoPanel_SizeChanged;
             if (m_videoWindow != null)
             {
                 AsyncLogWriter.logMessage(this, "CloseInterfaces, cam" + (m_idx + 1) + ", start video window");

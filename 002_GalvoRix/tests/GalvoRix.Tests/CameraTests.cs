@@ -133,6 +133,11 @@ namespace GalvoRix.Tests
                 {
                     Assert.True(camera.Start(device));
                     TestSupport.PumpUntil(() => false, 1500);
+                    // an image not kept as one of the last seconds' is released once the next frame replaces it
+                    GarraRexDevice.ImageInfo replaced = null;
+                    Assert.True(TestSupport.PumpUntil(() => !camera.GetLastImageList(10).Contains(replaced = camera.GetLastImageInfo()), 1000));
+                    Assert.True(TestSupport.PumpUntil(() => camera.GetLastImageInfo() != replaced, 1000));
+                    Assert.Throws<ArgumentException>(() => replaced.m_img.Width);
                     Directory.CreateDirectory(root + today.AddDays(-3).ToString("yyyy_MM_dd"));
                     Directory.CreateDirectory(root + today.AddDays(-2).ToString("yyyy_MM_dd"));
                     typeof(GarraRexDevice).GetMethod("m_deleteExpiredRecordTimer_Elapsed", BindingFlags.NonPublic | BindingFlags.Instance)
@@ -144,6 +149,18 @@ namespace GalvoRix.Tests
                 {
                     camera.CloseInterfaces();
                 }
+                panel.Width += 10; // the closed camera no longer follows its panel
+
+                // a recording folder that can't be made: the camera doesn't start and its stream is stopped
+                setting.RecordingPath = recordingPath + "file";
+                File.WriteAllText(setting.RecordingPath, "");
+                GarraRexDevice failing = new GarraRexDevice(0, device, panel, setting);
+                int frames = 0;
+                failing.OnFrameReadyEvent += (sender, idx, image, currentTemp, maxTemp, emissivity) => frames++;
+                Assert.False(failing.Start(device));
+                int framesAtFailure = frames;
+                TestSupport.PumpUntil(() => false, 500);
+                Assert.Equal(framesAtFailure, frames);
             }
 
             // a new file each ten minutes, in the folder of its day and hour

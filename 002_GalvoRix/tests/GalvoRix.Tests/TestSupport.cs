@@ -325,8 +325,6 @@ namespace GalvoRix.Tests
         private void Close()
         {
             Form.Close();
-            // CloseHandle leaves the 30-second frame check running: its restart would end this process
-            ((System.Timers.Timer)typeof(FormMain).GetField("m_checkisFrameReadyTimer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Form)).Stop();
             foreach (Form form in TestSupport.OpenForms())
             {
                 if (!m_formsBefore.Contains(form))

@@ -100,6 +100,8 @@ namespace GalvoRix.Tests
                 ListView history = viewer.Find<ListView>("listViewEventInfo");
                 Assert.True(TestSupport.PumpUntil(() => IsLive(viewer), 5000));
                 TestSupport.PumpUntil(() => false, 3500); // the camera keeps an image a second: the pre-event images
+                File.WriteAllText(camera, "37.5 37.5 0.98\n"); // still normal, a brighter picture: the newest images
+                TestSupport.PumpUntil(() => false, 2200);
                 Assert.Empty(history.Items);
 
                 File.WriteAllText(camera, "39.0 39.5 0.98\n");
@@ -115,6 +117,10 @@ namespace GalvoRix.Tests
                     + row.m_eventDateTime.ToString(EVENT_FOLDER_FORMAT) + Path.DirectorySeparatorChar;
                 Func<string, int> count = kind => Directory.Exists(eventFolder) ? Directory.GetFiles(eventFolder, "*_" + kind + ".jpg").Length : 0;
                 Assert.Equal(3, count("pre"));
+                using (Bitmap newestPre = new Bitmap(Directory.GetFiles(eventFolder, "3_*_pre.jpg")[0]))
+                {
+                    Assert.InRange(newestPre.GetPixel(0, 0).R, 185, 255); // 37.5 * 5, not the 36.5 * 5 of the oldest
+                }
                 Assert.Equal(1, count("trigger"));
                 Assert.True(TestSupport.PumpUntil(() => count("post") == 3, 6000));
 
@@ -188,8 +194,16 @@ namespace GalvoRix.Tests
                 TestSupport.PumpUntil(() => false, 1300);
                 Assert.Same(thumbnails[5], loop.BackgroundImage);
 
-                // the history, 100 a page, newest on top
+                // another alarm chosen: the thumbnails and images shown before are released
                 ListView list = TestSupport.Find<ListView>(eventViewer, "listViewEventInfo");
+                Control firstThumbnail = thumbnailControls[0];
+                list.Items[1].Selected = true;
+                TestSupport.Invoke(eventViewer, "listViewEventInfo_MouseClick");
+                Assert.True(firstThumbnail.IsDisposed);
+                Assert.Empty(thumbnailControls);
+                Assert.Throws<ArgumentException>(() => thumbnails[0].Width);
+
+                // the history, 100 a page, newest on top
                 Label range = TestSupport.Find<Label>(eventViewer, "lblHistoryRange");
                 Button next = TestSupport.Find<Button>(eventViewer, "btnNextHistory");
                 Assert.Equal(100, list.Items.Count);

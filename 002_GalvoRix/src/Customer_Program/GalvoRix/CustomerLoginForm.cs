@@ -33,7 +33,7 @@ namespace GalvoRix
 
                 if (m_isSavePassword)
                 {
-                    m_onlineSoftRegClass.StoreLoginInfoToHDD(textBox_loginID.Text.Trim(), textBox_password.Text.Trim());
+                    m_onlineSoftRegClass.StoreLoginInfoToHDD(textBox_loginID.Text.Trim(), textBox_password.Text);
 
                     m_isSavePassword = false;
                 }
@@ -94,6 +94,7 @@ namespace GalvoRix
                 return false;
             }
 
+            this.errorProvider.SetError(textBox_loginID, "");
             return true;
         }
 
@@ -111,6 +112,7 @@ namespace GalvoRix
                 return false;
             }
 
+            this.errorProvider.SetError(textBox_password, "");
             return true;
         }
 

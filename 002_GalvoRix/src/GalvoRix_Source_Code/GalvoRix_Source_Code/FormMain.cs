@@ -91,7 +91,7 @@ namespace GalvoRix
             }
             catch
             {
-                this.Close();
+                m_isNeedToClose = true;
             }
 
             if (!File.Exists(ApplicationDataPath + "database.sdf"))
@@ -151,6 +151,7 @@ namespace GalvoRix
             m_checkIsCaptureDeviceChangedTimer.Interval = 2000; //2 secs
             m_checkIsCaptureDeviceChangedTimer.Tick += new EventHandler(m_checkIsCaptureDeviceChangedTimer_Tick);
             m_checkisFrameReadyTimer.Interval = 30000; //30 seconds
+            m_checkisFrameReadyTimer.SynchronizingObject = this;
             m_checkisFrameReadyTimer.Elapsed += new System.Timers.ElapsedEventHandler(m_checkisFrameReadyTimer_Elapsed);
         }
 
@@ -308,7 +309,7 @@ namespace GalvoRix
             m_devices = DeviceSortingManager.GetSortedDeviceArrayBySetting(m_devicesAndGarraRexDeviceSettingIdxDict, mVideoPanel.Length, m_maxGarraRexDeviceAllowed);
             AsyncLogWriter.logMessage(this, "Detected devices=" + m_devices.Length);
             InitUI();
-            int start = m_lastConnectedDeviceIdx;
+            int start = m_lastConnectedDeviceIdx + 1;
             if(m_lastConnectedDeviceIdx == -1)
                 start = 0;
             AsyncLogWriter.logMessage(this, "First device idx is " + start);
@@ -497,6 +498,7 @@ namespace GalvoRix
             m_checkIsCaptureDeviceChangedTimer.Stop();
             m_licenseCheckTimer.Stop();
             m_delayLoadingTimer.Stop();
+            m_checkisFrameReadyTimer.Stop();
 
             if (m_devices != null)
             {
@@ -559,11 +561,14 @@ namespace GalvoRix
                             }
                         }
                     }
-                    else if (formCamSetting.IsRecordingEnabledChange())
+                    else if (formCamSetting.IsRecordingEnabledChange() && idx < m_garraRexDeviceList.Count)
                     {
                         m_garraRexDeviceList[idx].EnableRecording(m_garraRexDeviceSettingList[idx].EnableRecording);                        
                     }
-                    m_garraRexDeviceList[idx].setDaysToKeepRecord(m_garraRexDeviceSettingList[idx].DaysToKeepRecord);
+                    if (idx < m_garraRexDeviceList.Count)
+                    {
+                        m_garraRexDeviceList[idx].setDaysToKeepRecord(m_garraRexDeviceSettingList[idx].DaysToKeepRecord);
+                    }
                     GarraRexDeviceSetting.SaveSetting(ApplicationDataPath, m_garraRexDeviceSettingList);
                 }
             }
@@ -668,6 +673,7 @@ namespace GalvoRix
                 {
                     CloseHandle();
                     EnvironmentManager.RestartElevated();
+                    EnvironmentManager.Restart();
                 }
                 return;
             }
@@ -884,6 +890,7 @@ namespace GalvoRix
                 {
                     CloseHandle();
                     EnvironmentManager.RestartElevated();
+                    EnvironmentManager.Restart();
                 }
                 return;
             }

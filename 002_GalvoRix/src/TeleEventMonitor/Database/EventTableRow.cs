@@ -47,7 +47,7 @@ namespace GalvoRix.Database
         {
             get;set;
         }
-        public String ToString()
+        public override String ToString()
         {
             return "m_camIdx=" + m_camIdx +
             ",m_eventType=" + m_eventType +

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Xml.Serialization;
 using System.Collections.Generic;
+using MelveTix;
 
 namespace GalvoRix
 {
@@ -93,12 +94,13 @@ namespace GalvoRix
             {
                 using (System.IO.FileStream stream = new System.IO.FileStream(path + SAVE_FILE_NAME, System.IO.FileMode.Create, FileAccess.Write, FileShare.None))
                 {
-                    XmlSerializer writer = new XmlSerializer(typeof(List<GarraRexDeviceSetting>), new Type[] { typeof(GarraRexDeviceSetting) });
+                    XmlSerializer writer = new XmlSerializer(typeof(List<GarraRexDeviceSetting>));
                     writer.Serialize(stream, list);
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                AsyncLogWriter.logCatch(null, ex);
             }
         }
 
@@ -110,7 +112,7 @@ namespace GalvoRix
             {
                 if (File.Exists(path + SAVE_FILE_NAME))
                 {
-                    XmlSerializer reader = new XmlSerializer(typeof(List<GarraRexDeviceSetting>), new Type[] { typeof(GarraRexDeviceSetting) });
+                    XmlSerializer reader = new XmlSerializer(typeof(List<GarraRexDeviceSetting>));
                     StringReader streamReader = new StringReader(File.ReadAllText(path + SAVE_FILE_NAME));
                     list = (List<GarraRexDeviceSetting>)reader.Deserialize(streamReader);
                 }
