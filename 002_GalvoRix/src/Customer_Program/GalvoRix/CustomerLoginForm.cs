@@ -33,7 +33,7 @@ namespace GalvoRix
 
                 if (m_isSavePassword)
                 {
-                    m_onlineSoftRegClass.StoreLoginInfoToHDD(textBox_loginID.Text.Trim(), textBox_password.Text);
+                    m_onlineSoftRegClass.StoreLoginInfoToHDD(textBox_loginID.Text.Trim(), textBox_password.Text.Trim());
 
                     m_isSavePassword = false;
                 }
