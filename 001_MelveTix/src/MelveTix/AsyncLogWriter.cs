@@ -224,12 +224,12 @@ namespace MelveTix
             {
                 m_logPath = logPath;
 
-                m_fileStream[0] = new FileStream(m_logPath + Path.DirectorySeparatorChar + LOG_STATUS_FILE_NAME, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
-                m_fileStream[1] = new FileStream(m_logPath + Path.DirectorySeparatorChar + LOG_MSG_FILE_NAME, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
-                m_fileStream[2] = new FileStream(m_logPath + Path.DirectorySeparatorChar + LOG_CATCH_FILE_NAME, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
-                m_fileStream[3] = new FileStream(m_logPath + Path.DirectorySeparatorChar + LOG_ERR_FILE_NAME, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
-                m_fileStream[9] = new FileStream(m_logPath + Path.DirectorySeparatorChar + LOG_COM_PORT_FILE_NAME, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
-                m_fileStream[10] = new FileStream(m_logPath + Path.DirectorySeparatorChar + LOG_PEOPLE_COUNTING_NAME, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
+                m_fileStream[ALW_QUEUE_LOG_PROGRAM_STATUS] = new FileStream(m_logPath + Path.DirectorySeparatorChar + LOG_STATUS_FILE_NAME, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
+                m_fileStream[ALW_QUEUE_LOG_MESSAGE] = new FileStream(m_logPath + Path.DirectorySeparatorChar + LOG_MSG_FILE_NAME, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
+                m_fileStream[ALW_QUEUE_LOG_CATCH] = new FileStream(m_logPath + Path.DirectorySeparatorChar + LOG_CATCH_FILE_NAME, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
+                m_fileStream[ALW_QUEUE_LOG_ERROR] = new FileStream(m_logPath + Path.DirectorySeparatorChar + LOG_ERR_FILE_NAME, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
+                m_fileStream[ALW_QUEUE_LOG_COM_PORT] = new FileStream(m_logPath + Path.DirectorySeparatorChar + LOG_COM_PORT_FILE_NAME, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
+                m_fileStream[ALW_QUEUE_LOG_PEOPLE_COUNTING_NAME] = new FileStream(m_logPath + Path.DirectorySeparatorChar + LOG_PEOPLE_COUNTING_NAME, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
             }
             catch(Exception e)
             {
@@ -572,7 +572,7 @@ namespace MelveTix
                         byte[] buffer = new byte[8];
                         m_fileStream[fileStreamIdx].Read(buffer, 0, 8);
 
-                        if (false == long.TryParse(enc.GetString(buffer).TrimStart(new char[] { '0' }).ToString(), out nextPos))
+                        if (false == long.TryParse(enc.GetString(buffer).TrimStart(new char[] { '0' }), out nextPos))
                         {// including if it is "0"
                             nextPos += 10;
                         }
