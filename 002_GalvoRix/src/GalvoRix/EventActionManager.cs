@@ -1,12 +1,8 @@
-#region
-
 using System;
 using System.IO;
 using System.Media;
 using System.Windows.Forms;
 using MelveTix;
-
-#endregion
 
 namespace GalvoRix {
     public class EventActionManager {

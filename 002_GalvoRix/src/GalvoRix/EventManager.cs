@@ -1,8 +1,4 @@
-#region
-
 using System.Collections.Generic;
-
-#endregion
 
 namespace GalvoRix {
     public class EventManager {
@@ -82,7 +78,6 @@ namespace GalvoRix {
         public bool GetEventTriggering(EventInfo.EventType eventType) {
             lock (m_lock) {
                 for (int i = 0; i < m_eventInfo.Count; i++) {
-                    GarraRexDeviceSetting setting = m_garraRexDeviceSettingList[i];
                     if (GetEventTriggering(i, eventType)) {
                         return true;
                     }

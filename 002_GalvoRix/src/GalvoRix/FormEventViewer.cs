@@ -1,13 +1,9 @@
-#region
-
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using GalvoRix.Database;
-
-#endregion
 
 namespace GalvoRix {
     public class FormEventViewer : Form {
@@ -87,8 +83,7 @@ namespace GalvoRix {
             List<EventTableRow> row = m_databaseManager.GetEventTableRow(m_currentPageIdx, MAX_HISTORY_PER_PAGE, false);
             m_currentDisplayedRecord = row.Count;
             for (int i = 0; i < row.Count; i++) {
-                EventTableRow r = row[i];
-                AddEventInfoToUI(r);    
+                AddEventInfoToUI(row[i]);
             }
 
             listViewEventInfo.EndUpdate();

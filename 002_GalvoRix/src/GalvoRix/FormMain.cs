@@ -412,8 +412,7 @@ namespace GalvoRix
                 List<EventTableRow> rowList = m_databaseManager.GetEventTableRow(0, FormEventViewer.MAX_HISTORY_PER_PAGE, true);
                 for (int i = 0; i < rowList.Count; ++i)
                 {
-                    EventTableRow row = rowList[i];
-                    AddEventInfoToUI(row);
+                    AddEventInfoToUI(rowList[i]);
                 }
 
                 listViewEventInfo.EndUpdate();

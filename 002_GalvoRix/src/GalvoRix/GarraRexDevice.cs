@@ -409,7 +409,7 @@ namespace GalvoRix
                             double currentTemp, maxTemp, emissivity;
                             currentTemp = ConvertDataToDouble(cameraInfo[infoStartPos + minute_offset + 0], cameraInfo[infoStartPos + 1 + minute_offset], 10d);
                             maxTemp = ConvertDataToDouble(cameraInfo[infoStartPos + minute_offset + 2], cameraInfo[infoStartPos + 3 + minute_offset], 10d);
-                            emissivity = ConvertDataToDouble(cameraInfo[infoStartPos + minute_offset + 4], cameraInfo[infoStartPos + 5 + minute_offset], (double)(100d)) + (double)0.01;
+                            emissivity = ConvertDataToDouble(cameraInfo[infoStartPos + minute_offset + 4], cameraInfo[infoStartPos + 5 + minute_offset], 100d) + 0.01;
                             if (!m_isNormalWebCam)
                             {
                                 OnPrePostFrameReadyEvent(this, m_idx,null, currentTemp, maxTemp, emissivity);
@@ -436,7 +436,7 @@ namespace GalvoRix
                     {
                         currentTemp = ConvertDataToDouble(cameraInfo[infoStartPos + minute_offset + 0], cameraInfo[infoStartPos + 1 + minute_offset], 10d);
                         maxTemp = ConvertDataToDouble(cameraInfo[infoStartPos + minute_offset + 2], cameraInfo[infoStartPos + 3 + minute_offset], 10d);
-                        emissivity = ConvertDataToDouble(cameraInfo[infoStartPos + minute_offset + 4], cameraInfo[infoStartPos + 5 + minute_offset], (double)(100d)) + (double)0.01;
+                        emissivity = ConvertDataToDouble(cameraInfo[infoStartPos + minute_offset + 4], cameraInfo[infoStartPos + 5 + minute_offset], 100d) + 0.01;
                         OnFrameReadyEvent(this,m_idx,img, currentTemp, maxTemp, emissivity);
                     }
                    
@@ -468,9 +468,7 @@ namespace GalvoRix
 
         private double ConvertDataToDouble(byte b1, byte b2, double divide)
         {
-            double val = 0;
-            val = ((b2 * 256) + b1) / divide;
-            return val;
+            return ((b2 * 256) + b1) / divide;
         }
 
         public void RestartRecording()

@@ -36,7 +36,7 @@ namespace GalvoRix.Database
                 try
                 {
                     String sql = "INSERT INTO " + EventTable.TABLE_NAME + " (" +
-                        EventTable.CAM_IDX + ", " + EventTable.EVENT_TYPE + ", " + EventTable.USE_TEMP_C_UINT + ", " +
+                        EventTable.CAM_IDX + ", " + EventTable.EVENT_TYPE + ", " + EventTable.USE_TEMP_C_UNIT + ", " +
                         EventTable.DETECTED_TEMP + ", " + EventTable.TRIGGER_RANGE_MIN + ", " + EventTable.TRIGGER_RANGE_HIGH + ", " +
                         EventTable.EMS + ", " + EventTable.EVENT_DATE_TIME + ") VALUES (" +
                         "@camIdx, @eventType, @useTempCUnit, @detectedTemp, @triggerRangeMin, @triggerRangeHigh, @ems, @eventDateTime)";
@@ -72,7 +72,7 @@ namespace GalvoRix.Database
                 try
                 {
                     String sql = "SELECT " +
-                        EventTable.ID + ", " + EventTable.CAM_IDX + ", " + EventTable.EVENT_TYPE + ", " + EventTable.USE_TEMP_C_UINT + ", " +
+                        EventTable.ID + ", " + EventTable.CAM_IDX + ", " + EventTable.EVENT_TYPE + ", " + EventTable.USE_TEMP_C_UNIT + ", " +
                         EventTable.DETECTED_TEMP + ", " + EventTable.TRIGGER_RANGE_MIN + ", " + EventTable.TRIGGER_RANGE_HIGH + ", " +
                         EventTable.EMS + ", " + EventTable.EVENT_DATE_TIME +
                         " FROM " + EventTable.TABLE_NAME + " ORDER BY " + EventTable.ID + " DESC";

@@ -8,7 +8,7 @@ namespace GalvoRix.Database
         public static String ID = "Id";
         public static String CAM_IDX = "CamIdx";
         public static String EVENT_TYPE = "EventType";
-        public static String USE_TEMP_C_UINT = "UseTempCUnit";
+        public static String USE_TEMP_C_UNIT = "UseTempCUnit";
         public static String DETECTED_TEMP = "DetectedTemp";
         public static String TRIGGER_RANGE_MIN = "TriggerRangeMin";
         public static String TRIGGER_RANGE_HIGH = "TriggerRangeHigh";
