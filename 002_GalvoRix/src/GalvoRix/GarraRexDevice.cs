@@ -403,15 +403,15 @@ namespace GalvoRix
                         {
                             m_imageQueue.Dequeue().m_img.Dispose();
                         }
-                        if (OnPrePostFrameReadyEvent != null && !m_isNormalWebCam)
+                        if (OnPrePostFrameReadyEvent != null)
                         {
                             const int minute_offset = 0;
                             double currentTemp, maxTemp, emissivity;
-                            currentTemp = ConvertDataToDouble(cameraInfo[infoStartPos + minute_offset + 0], cameraInfo[infoStartPos + 1 + minute_offset], 10d);
-                            maxTemp = ConvertDataToDouble(cameraInfo[infoStartPos + minute_offset + 2], cameraInfo[infoStartPos + 3 + minute_offset], 10d);
-                            emissivity = ConvertDataToDouble(cameraInfo[infoStartPos + minute_offset + 4], cameraInfo[infoStartPos + 5 + minute_offset], 100d) + 0.01;
                             if (!m_isNormalWebCam)
                             {
+                                currentTemp = ConvertDataToDouble(cameraInfo[infoStartPos + minute_offset + 0], cameraInfo[infoStartPos + 1 + minute_offset], 10d);
+                                maxTemp = ConvertDataToDouble(cameraInfo[infoStartPos + minute_offset + 2], cameraInfo[infoStartPos + 3 + minute_offset], 10d);
+                                emissivity = ConvertDataToDouble(cameraInfo[infoStartPos + minute_offset + 4], cameraInfo[infoStartPos + 5 + minute_offset], 100d) + 0.01;
                                 OnPrePostFrameReadyEvent(this, m_idx,null, currentTemp, maxTemp, emissivity);
                             }
                         }
